@@ -1,0 +1,21 @@
+using System;
+
+[Serializable]
+public class drawray : UnityEngine.MonoBehaviour
+{
+    public drawray()
+    {
+    }
+
+    public virtual void OnDrawGizmosSelected()
+    {
+        UnityEngine.Gizmos.color = UnityEngine.Color.red;
+        UnityEngine.Vector3 lineCast;
+        lineCast = (((UnityEngine.Vector3)(this.transform.TransformDirection(UnityEngine.Vector3.forward))) * ((float)50000));
+        UnityEngine.Gizmos.DrawRay(this.transform.position, lineCast);
+    }
+
+    public void Main()
+    {
+    }
+}

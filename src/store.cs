@@ -1,0 +1,850 @@
+using System;
+using Boo.Lang.Runtime;
+using UnityEngine;
+using Object = UnityEngine.Object;
+using Random = UnityEngine.Random;
+using UnityScript.Lang;
+
+[Serializable]
+public class store : MonoBehaviour
+{
+	public static bool storeActive = false;
+
+	public Texture storeImage;
+
+	private GameObject player;
+
+	private healthmanager playerhealth;
+
+	public int healthAdd;
+
+	public int healthCost;
+
+	public int hcostAdd;
+
+	public int money;
+
+	public int waveMoney;
+
+	public int startMoney;
+
+	private int moneyBackup;
+
+	private GameObject nullWeapon;
+
+	public GUIStyle toolTipGStyle;
+
+	public GUIStyle storeStyle;
+
+	public GUIStyle textBottomStyle;
+
+	public GUIStyle labelStyle;
+
+	public GUIStyle titleStyle;
+
+	private int equippedSidearm;
+
+	private int equippedPrimary;
+
+	private int equippedSecondary;
+
+	private int equippedSpecial;
+
+	private string infoString;
+
+	private string gunName;
+
+	private int gunCost;
+
+	public int ammoCost;
+
+	public GameObject weapon;
+
+	private weaponstats selectedStats;
+
+	private string[] slots;
+
+	private int selectedSlot;
+
+	private GameObject[] sidearms;
+
+	private string[] sidearmNames;
+
+	private GUIContent[] sidearmGUIContent;
+
+	private int selectedSidearm;
+
+	private int selectedSidearmBackup;
+
+	private string[] sidearmLabels;
+
+	private weaponstats[] sidearmWeaponStats;
+
+	private GameObject[] primaries;
+
+	private string[] primaryNames;
+
+	private GUIContent[] primaryGUIContent;
+
+	private Texture[] primaryTextureSelected;
+
+	private int selectedPrimary;
+
+	private int selectedPrimaryBackup;
+
+	private string[] primaryLabels;
+
+	private weaponstats[] primaryWeaponStats;
+
+	private GUIContent[] secondaryGUIContent;
+
+	private Texture[] secondaryTextureSelected;
+
+	private int selectedSecondary;
+
+	private int selectedSecondaryBackup;
+
+	private string[] secondaryLabels;
+
+	private weaponstats[] secondaryWeaponStats;
+
+	private GameObject[] specials;
+
+	private string[] specialNames;
+
+	private GUIContent[] specialGUIContent;
+
+	private int selectedSpecial;
+
+	private int selectedSpecialBackup;
+
+	private string[] specialLabels;
+
+	private weaponstats[] specialWeaponStats;
+
+	private Rect storeBox;
+
+	public int storeWidth;
+
+	public int storeHeight;
+
+	private float weaponListXCount;
+
+	private int weaponListButtonWidth;
+
+	public int weaponListButtonHeight;
+
+	public int weaponListHeight;
+
+	public int weaponListYOff;
+
+	private Rect sidearmsListBox;
+
+	private Rect primaryListBox;
+
+	private Rect secondaryListBox;
+
+	private Rect specialListBox;
+
+	public Texture weaponListTexture;
+
+	private Rect weaponListBox;
+
+	public int weaponListBoxBuffer;
+
+	private Rect slotsBox;
+
+	private Rect slotsBackgroundBox;
+
+	private Rect infoBox;
+
+	private Rect purchaseBox;
+
+	public int purchaseBoxHeight;
+
+	private Rect moneyBox;
+
+	private Rect buttonBox;
+
+	public store()
+	{
+		slots = new string[]
+		{
+			"Sidearm",
+			"Primary",
+			"Secondary",
+			"Special"
+		};
+		selectedSidearm = 0;
+		selectedPrimary = -1;
+		selectedSecondary = -1;
+		selectedSpecial = -1;
+        storeWidth = 500;
+        storeHeight = 310;
+        weaponListXCount = 5f;
+        weaponListButtonWidth = 100;
+        weaponListButtonHeight = 50;
+        weaponListHeight = 200;
+        weaponListYOff = 5;
+        weaponListBoxBuffer = 30;
+        purchaseBoxHeight = 150;
+	}
+
+	public void Start()
+	{
+		store self_ = this;
+		player = GameObject.FindWithTag("Player");
+		playerhealth = (healthmanager)player.GetComponent(typeof(healthmanager));
+		weaponstats weaponStats = null;
+		int i = default(int);
+		money = startMoney;
+		sidearms = self_.sortWeapons(GameObject.FindGameObjectsWithTag("Sidearm"));
+		sidearmNames = new string[(((Array)sidearms).Length) + 1];
+		sidearmGUIContent = new GUIContent[(((Array)sidearms).Length) + 1];
+		sidearmLabels = new string[(((Array)sidearms).Length) + 1];
+		sidearmWeaponStats = new weaponstats[(((Array)sidearms).Length) + 1];
+		nullWeapon = GameObject.FindWithTag("nullWeapon");
+		weaponstats nullStats = (weaponstats)nullWeapon.GetComponentInChildren(typeof(weaponstats));
+		i = 0;
+		foreach (GameObject w in sidearms)
+		{
+			weaponStats = (weaponstats)w.GetComponentInChildren(typeof(weaponstats));
+			sidearmNames[RuntimeServices.NormalizeArrayIndex((Array)sidearmNames, i)] = weaponStats.description;
+			sidearmGUIContent[RuntimeServices.NormalizeArrayIndex((Array)sidearmGUIContent, i)] = new GUIContent(weaponStats.description, weaponStats.tooltip);
+			sidearmLabels[RuntimeServices.NormalizeArrayIndex((Array)sidearmLabels, i)] = self_.buildLabel(weaponStats);
+			sidearmWeaponStats[RuntimeServices.NormalizeArrayIndex((Array)sidearmWeaponStats, i)] = weaponStats;
+			i = i + 1;
+		}
+		sidearmNames[RuntimeServices.NormalizeArrayIndex((Array)sidearmNames, i)] = nullStats.description;
+		sidearmGUIContent[RuntimeServices.NormalizeArrayIndex((Array)sidearmGUIContent, i)] = new GUIContent(nullStats.description, nullStats.tooltip);
+		sidearmLabels[RuntimeServices.NormalizeArrayIndex((Array)sidearmLabels, i)] = self_.buildLabel(nullStats);
+		sidearmWeaponStats[RuntimeServices.NormalizeArrayIndex((Array)sidearmWeaponStats, i)] = nullStats;
+		selectedSidearm = 0;
+		equippedSidearm = 0;
+		primaries = self_.sortWeapons(GameObject.FindGameObjectsWithTag("Primary"));
+		primaryNames = new string[(((Array)primaries).Length) + 1];
+		primaryGUIContent = new GUIContent[(((Array)primaries).Length) + 1];
+		primaryTextureSelected = new Texture[(((Array)primaries).Length) + 1];
+		primaryLabels = new string[(((Array)primaries).Length) + 1];
+		primaryWeaponStats = new weaponstats[(((Array)primaries).Length) + 1];
+		secondaryGUIContent = new GUIContent[(((Array)primaries).Length) + 1];
+		secondaryTextureSelected = new Texture[(((Array)primaries).Length) + 1];
+		secondaryLabels = new string[(((Array)primaries).Length) + 1];
+		secondaryWeaponStats = new weaponstats[(((Array)primaries).Length) + 1];
+		i = 0;
+		foreach (GameObject w in primaries)
+		{
+			weaponStats = (weaponstats)w.GetComponentInChildren(typeof(weaponstats));
+			primaryNames[RuntimeServices.NormalizeArrayIndex((Array)primaryNames, i)] = weaponStats.description;
+			primaryGUIContent[RuntimeServices.NormalizeArrayIndex((Array)primaryGUIContent, i)] = new GUIContent(weaponStats.description, weaponStats.tooltip);
+			primaryTextureSelected[RuntimeServices.NormalizeArrayIndex((Array)primaryTextureSelected, i)] = weaponStats.iconUnpurchased;
+			primaryLabels[RuntimeServices.NormalizeArrayIndex((Array)primaryLabels, i)] = self_.buildLabel(weaponStats);
+			primaryWeaponStats[RuntimeServices.NormalizeArrayIndex((Array)primaryWeaponStats, i)] = weaponStats;
+			secondaryTextureSelected[RuntimeServices.NormalizeArrayIndex((Array)secondaryTextureSelected, i)] = weaponStats.iconUnpurchased;
+			secondaryGUIContent[RuntimeServices.NormalizeArrayIndex((Array)secondaryGUIContent, i)] = new GUIContent(weaponStats.description, weaponStats.tooltip);
+			secondaryLabels[RuntimeServices.NormalizeArrayIndex((Array)secondaryLabels, i)] = self_.buildLabel(weaponStats);
+			secondaryWeaponStats[RuntimeServices.NormalizeArrayIndex((Array)secondaryWeaponStats, i)] = weaponStats;
+			i = i + 1;
+		}
+		primaryNames[RuntimeServices.NormalizeArrayIndex((Array)primaryNames, i)] = nullStats.description;
+		primaryGUIContent[RuntimeServices.NormalizeArrayIndex((Array)primaryGUIContent, i)] = new GUIContent(nullStats.description, nullStats.tooltip);
+		primaryLabels[RuntimeServices.NormalizeArrayIndex((Array)primaryLabels, i)] = self_.buildLabel(nullStats);
+		primaryWeaponStats[RuntimeServices.NormalizeArrayIndex((Array)primaryWeaponStats, i)] = nullStats;
+		secondaryGUIContent[RuntimeServices.NormalizeArrayIndex((Array)secondaryGUIContent, i)] = new GUIContent(nullStats.description, nullStats.tooltip);
+		secondaryLabels[RuntimeServices.NormalizeArrayIndex((Array)secondaryLabels, i)] = self_.buildLabel(nullStats);
+		secondaryWeaponStats[RuntimeServices.NormalizeArrayIndex((Array)secondaryWeaponStats, i)] = nullStats;
+		selectedPrimary = i;
+		equippedPrimary = i;
+		selectedSecondary = i;
+		equippedSecondary = i;
+		specials = self_.sortWeapons(GameObject.FindGameObjectsWithTag("Special"));
+		specialNames = new string[(((Array)specials).Length) + 1];
+		specialGUIContent = new GUIContent[(((Array)specials).Length) + 1];
+		specialLabels = new string[(((Array)specials).Length) + 1];
+		specialWeaponStats = new weaponstats[(((Array)specials).Length) + 1];
+		i = 0;
+		foreach (GameObject w in specials)
+		{
+			weaponStats = (weaponstats)w.GetComponentInChildren(typeof(weaponstats));
+			specialNames[RuntimeServices.NormalizeArrayIndex((Array)specialNames, i)] = weaponStats.description;
+			specialGUIContent[RuntimeServices.NormalizeArrayIndex((Array)specialGUIContent, i)] = new GUIContent(weaponStats.description, weaponStats.tooltip);
+			specialLabels[RuntimeServices.NormalizeArrayIndex((Array)specialLabels, i)] = self_.buildLabel(weaponStats);
+			specialWeaponStats[RuntimeServices.NormalizeArrayIndex((Array)specialWeaponStats, i)] = weaponStats;
+			i = i + 1;
+		}
+		specialNames[RuntimeServices.NormalizeArrayIndex((Array)specialNames, i)] = nullStats.description;
+		specialGUIContent[RuntimeServices.NormalizeArrayIndex((Array)specialGUIContent, i)] = new GUIContent(nullStats.description, nullStats.tooltip);
+		specialLabels[RuntimeServices.NormalizeArrayIndex((Array)specialLabels, i)] = self_.buildLabel(nullStats);
+		specialWeaponStats[RuntimeServices.NormalizeArrayIndex((Array)specialWeaponStats, i)] = nullStats;
+		selectedSpecial = i;
+		equippedSpecial = i;
+	}
+
+	public void calculateGUILayout()
+	{
+        storeBox = new Rect(Screen.width / 2 - storeWidth / 2, Screen.height / 2 - storeHeight / 2 + 20, storeWidth, storeHeight);
+        sidearmsListBox = new Rect(storeBox.width / 2 - weaponListXCount * weaponListButtonWidth / 2, weaponListYOff, weaponListXCount * weaponListButtonWidth, weaponListButtonHeight * Mathf.Ceil(((Array)sidearms).Length / weaponListXCount));
+        primaryListBox = new Rect(storeBox.width / 2 - weaponListXCount * weaponListButtonWidth / 2, weaponListYOff, weaponListXCount * weaponListButtonWidth, weaponListButtonHeight * Mathf.Ceil(((Array)primaries).Length / weaponListXCount));
+        secondaryListBox = new Rect(storeBox.width / 2 - weaponListXCount * weaponListButtonWidth / 2, weaponListYOff, weaponListXCount * weaponListButtonWidth, weaponListButtonHeight * Mathf.Ceil(((Array)primaries).Length / weaponListXCount));
+        specialListBox = new Rect(storeBox.width / 2 - weaponListXCount * weaponListButtonWidth / 2, weaponListYOff, weaponListXCount * weaponListButtonWidth, weaponListButtonHeight * Mathf.Ceil(((Array)specials).Length / weaponListXCount));
+        weaponListBox = new Rect(storeBox.width / 2 - weaponListXCount * weaponListButtonWidth / 2 - 5, weaponListYOff - 5, weaponListXCount * weaponListButtonWidth + 10, weaponListButtonHeight * Mathf.Ceil(((Array)primaries).Length / weaponListXCount) + weaponListBoxBuffer);
+        slotsBox = new Rect(storeBox.width / 2 - 4 * weaponListButtonWidth / 2, weaponListBox.y + weaponListBox.height, 4 * weaponListButtonWidth, weaponListButtonHeight);
+        slotsBackgroundBox = new Rect(storeBox.width / 2 - 4 * weaponListButtonWidth / 2 - 5, weaponListBox.y + weaponListBox.height, 4 * weaponListButtonWidth + 10, weaponListButtonHeight + 5);
+        infoBox = new Rect(weaponListBox.x + 10, slotsBackgroundBox.y + slotsBackgroundBox.height + 10, weaponListBox.width / 3.5f, storeBox.height - slotsBackgroundBox.y - slotsBackgroundBox.height - 10);
+        purchaseBox = new Rect(infoBox.x + infoBox.width + 5, infoBox.y + 5, 2 * weaponListButtonWidth, purchaseBoxHeight);
+        moneyBox = new Rect(purchaseBox.x + purchaseBox.width + 30, purchaseBox.y + purchaseBox.height + 23, 80, 22);
+	}
+
+	public void updateSlots()
+	{
+		if (equippedSidearm == ((Array)sidearms).Length)
+		{
+			slots[0] = "Select\n Sidearm";
+		}
+		else
+		{
+			slots[0] = "Sidearm:\n" + sidearmNames[RuntimeServices.NormalizeArrayIndex((Array)sidearmNames, equippedSidearm)];
+		}
+		if (equippedPrimary == ((Array)primaries).Length)
+		{
+			slots[1] = "Select\n Primary";
+		}
+		else
+		{
+			slots[1] = "Primary:\n" + primaryNames[RuntimeServices.NormalizeArrayIndex((Array)primaryNames, equippedPrimary)];
+		}
+		if (equippedSecondary == ((Array)primaries).Length)
+		{
+			slots[2] = "Select\n Secondary";
+		}
+		else
+		{
+			slots[2] = "Secondary:\n" + primaryNames[RuntimeServices.NormalizeArrayIndex((Array)primaryNames, equippedSecondary)];
+		}
+		if (equippedSpecial == ((Array)specials).Length)
+		{
+			slots[3] = "Select \n Special";
+		}
+		else
+		{
+			slots[3] = "Special:\n" + specialWeaponStats[RuntimeServices.NormalizeArrayIndex((Array)specialWeaponStats, equippedSpecial)].description;
+		}
+	}
+
+	public void Update()
+	{
+		store self_ = this;
+		if (Input.GetButtonDown("AccessStore") && !storeActive && !scoring.timeup)
+		{
+			self_.activateStore();
+		}
+		else
+		{
+			if (Input.GetButtonDown("AccessStore") && storeActive)
+			{
+				self_.exitStore();
+			}
+		}
+		if (!wavecontroller.inWave && waveMoney > 0)
+		{
+			money = money + waveMoney;
+			waveMoney = 0;
+		}
+	}
+
+	public void OnGUI()
+	{
+		store self_ = this;
+		if (storeActive)
+		{
+			self_.calculateGUILayout();
+			GUI.Label(new Rect(80, 0, 600, 60), storeImage);
+			GUI.BeginGroup(storeBox, storeStyle);
+			GUI.Box(weaponListBox, weaponListTexture);
+			GUI.Box(slotsBackgroundBox, weaponListTexture);
+			GUI.Label(weaponListBox, "Weapons Selection", textBottomStyle);
+			selectedSlot = GUI.SelectionGrid(slotsBox, selectedSlot, slots, 4);
+			if (selectedSlot == 0)
+			{
+				selectedSidearm = GUI.SelectionGrid(sidearmsListBox, selectedSidearm, sidearmGUIContent, ((int)weaponListXCount));
+			}
+			else
+			{
+				if (selectedSlot == 1)
+				{
+					selectedPrimary = GUI.SelectionGrid(primaryListBox, selectedPrimary, primaryGUIContent, ((int)weaponListXCount));
+				}
+				else
+				{
+					if (selectedSlot == 2)
+					{
+						selectedSecondary = GUI.SelectionGrid(secondaryListBox, selectedSecondary, secondaryGUIContent, ((int)weaponListXCount));
+					}
+					else
+					{
+						if (selectedSlot == 3)
+						{
+							selectedSpecial = GUI.SelectionGrid(specialListBox, selectedSpecial, specialGUIContent, ((int)weaponListXCount));
+						}
+					}
+				}
+			}
+			GUI.Label(new Rect(Screen.width / 2 - 20, 40, 100, 60), GUI.tooltip, toolTipGStyle);
+			GUI.BeginGroup(infoBox);
+			self_.pickWeaponStats();
+			GUI.Box(new Rect(0, 0, infoBox.width, infoBox.height), weaponListTexture);
+			GUI.Label(new Rect(0, 0, infoBox.width, infoBox.height), gunName, titleStyle);
+			GUI.Label(new Rect(0, 30, infoBox.width, infoBox.height), infoString, labelStyle);
+			GUI.EndGroup();
+			GUI.BeginGroup(purchaseBox);
+			GUI.Box(new Rect(0, 0, purchaseBox.width, purchaseBox.height), weaponListTexture);
+			selectedStats = self_.getSelectedStats();
+			if (!wavecontroller.inWave && GUI.Button(new Rect(110, 35, 80, 25), "Health: $" + healthCost) && !(money < healthCost) && playerhealth.currentHealth < playerhealth.fullHealth)
+			{
+				money = money - healthCost;
+				healthCost = healthCost + hcostAdd;
+				self_.addHealth();
+			}
+			if (!selectedStats.purchased && !selectedStats.purchasedInSession)
+			{
+				gunCost = selectedStats.cost;
+				if (GUI.Button(new Rect(5, 5, 70, 25), "Purchase") && !(money < gunCost))
+				{
+					money = money - gunCost;
+					selectedStats.purchasedInSession = true;
+					self_.equipWeapon();
+				}
+			}
+			else
+			{
+				if (selectedStats.purchased)
+				{
+					gunCost = selectedStats.resaleValue;
+					ammoCost = selectedStats.ammoCost;
+					weapon = selectedStats.weapon;
+					object gun = weapon.GetComponent("gunscript");
+					if (RuntimeServices.EqualityOperator(gun, null))
+					{
+						gun = weapon.GetComponent("launcherscript");
+					}
+					if (selectedStats.canSell)
+					{
+						if (GUI.Button(new Rect(5, 5, 70, 25), "Sell"))
+						{
+							money = money + gunCost;
+							selectedStats.purchased = false;
+							self_.unequipWeapon();
+						}
+						if (GUI.Button(new Rect(5, 35, 70, 25), "Equip"))
+						{
+							self_.equipWeapon();
+						}
+						if (!RuntimeServices.ToBool(RuntimeServices.GetProperty(gun, "infiniteAmmo")))
+						{
+							if (GUI.Button(new Rect(5, 65, 70, 25), "Buy Ammo") && !(money < ammoCost))
+							{
+								self_.buyAmmo();
+							}
+							UnityRuntimeServices.Invoke(typeof(GUI), "Label", new object[] { new Rect(75, 65, 70, 25), RuntimeServices.InvokeBinaryOperator("op_Addition", "$" + ammoCost + "  /  ", RuntimeServices.GetProperty(gun, "clips")), labelStyle }, typeof(MonoBehaviour));
+						}
+					}
+					else
+					{
+						if (GUI.Button(new Rect(5, 5, 70, 25), "Equip"))
+						{
+							self_.equipWeapon();
+						}
+					}
+				}
+				else
+				{
+					if (selectedStats.purchasedInSession)
+					{
+						gunCost = selectedStats.cost;
+						ammoCost = selectedStats.ammoCost;
+						if (GUI.Button(new Rect(5, 5, 70, 25), "Sell"))
+						{
+							money = money + gunCost;
+							selectedStats.purchasedInSession = false;
+							self_.unequipWeapon();
+						}
+						if (GUI.Button(new Rect(5, 35, 70, 25), "Equip"))
+						{
+							self_.equipWeapon();
+						}
+					}
+				}
+			}
+			if (selectedStats.canSell)
+			{
+				GUI.Label(new Rect(83, 8, 60, 25), "$" + gunCost);
+			}
+			GUI.EndGroup();
+			GUI.Box(moneyBox, weaponListTexture);
+            GUI.Label(new Rect(moneyBox.x, moneyBox.y, moneyBox.width, moneyBox.height), "$" + money, titleStyle);
+			if (GUI.Button(new Rect(moneyBox.x - 30, moneyBox.y + moneyBox.height + 5, 60, 25), "Cancel"))
+			{
+				self_.restoreWeapons();
+				self_.exitStore();
+			}
+			if (GUI.Button(new Rect(moneyBox.x + 35, moneyBox.y + moneyBox.height + 5, 60, 25), "Done"))
+			{
+				self_.exitStore();
+			}
+			GUI.EndGroup();
+		}
+	}
+
+	public void activateStore()
+	{
+		store self_ = this;
+		BroadcastMessage("Unlock");
+		self_.deactivateWeapons();
+		Time.timeScale = 0.0f;
+		GameObject s = GameObject.FindWithTag("Player");
+		s.BroadcastMessage("Freeze");
+		storeActive = true;
+		guicontroller.state = GUIStates.store;
+		self_.backupWeapons();
+		self_.updateSlots();
+	}
+
+	public void exitStore()
+	{
+		store self_ = this;
+		BroadcastMessage("Lock");
+		Time.timeScale = 1.0f;
+		int i = default(int);
+		for (i = 0; i < ((Array)sidearmWeaponStats).Length; i = i + 1)
+		{
+			if (sidearmWeaponStats[RuntimeServices.NormalizeArrayIndex((Array)sidearmWeaponStats, i)].purchasedInSession)
+			{
+				sidearmWeaponStats[RuntimeServices.NormalizeArrayIndex((Array)sidearmWeaponStats, i)].purchased = true;
+				sidearmWeaponStats[RuntimeServices.NormalizeArrayIndex((Array)sidearmWeaponStats, i)].purchasedInSession = false;
+			}
+		}
+		for (i = 0; i < ((Array)primaryWeaponStats).Length; i = i + 1)
+		{
+			if (primaryWeaponStats[RuntimeServices.NormalizeArrayIndex((Array)primaryWeaponStats, i)].purchasedInSession)
+			{
+				primaryWeaponStats[RuntimeServices.NormalizeArrayIndex((Array)primaryWeaponStats, i)].purchased = true;
+				primaryWeaponStats[RuntimeServices.NormalizeArrayIndex((Array)primaryWeaponStats, i)].purchasedInSession = false;
+			}
+		}
+		for (i = 0; i < ((Array)secondaryWeaponStats).Length; i = i + 1)
+		{
+			if (secondaryWeaponStats[RuntimeServices.NormalizeArrayIndex((Array)secondaryWeaponStats, i)].purchasedInSession)
+			{
+				secondaryWeaponStats[RuntimeServices.NormalizeArrayIndex((Array)secondaryWeaponStats, i)].purchased = true;
+				secondaryWeaponStats[RuntimeServices.NormalizeArrayIndex((Array)secondaryWeaponStats, i)].purchasedInSession = false;
+			}
+		}
+		for (i = 0; i < ((Array)specialWeaponStats).Length; i = i + 1)
+		{
+			if (specialWeaponStats[RuntimeServices.NormalizeArrayIndex((Array)specialWeaponStats, i)].purchasedInSession)
+			{
+				specialWeaponStats[RuntimeServices.NormalizeArrayIndex((Array)specialWeaponStats, i)].purchased = true;
+				specialWeaponStats[RuntimeServices.NormalizeArrayIndex((Array)specialWeaponStats, i)].purchasedInSession = false;
+			}
+		}
+		storeActive = false;
+		GameObject s = GameObject.FindWithTag("Player");
+		s.BroadcastMessage("UnFreeze");
+		guicontroller.state = GUIStates.playing;
+		self_.setWeapons();
+		self_.activateWeapons();
+		lockcursor.canLock = true;
+	}
+
+	public void deactivateWeapons()
+	{
+		GameObject s = GameObject.FindWithTag("MainCamera");
+		s.SendMessage("deactivateWeapons");
+	}
+
+	public void activateWeapons()
+	{
+		int n = 0;
+		GameObject s = GameObject.FindWithTag("MainCamera");
+		s.SendMessage("SelectWeapon", n);
+	}
+
+	public void setWeapons()
+	{
+		GameObject s = GameObject.FindWithTag("MainCamera");
+		object playerWeapon = s.GetComponent(typeof(playerweapons));
+        if (equippedSidearm == ((Array)sidearms).Length)
+		{
+			UnityRuntimeServices.Invoke(playerWeapon, "setWeapon", new object[] { nullWeapon, 0 }, typeof(MonoBehaviour));
+		}
+		else
+		{
+			UnityRuntimeServices.Invoke(playerWeapon, "setWeapon", new object[] { sidearms[RuntimeServices.NormalizeArrayIndex((Array)sidearms, equippedSidearm)], 0 }, typeof(MonoBehaviour));
+		}
+		if (equippedPrimary == ((Array)primaries).Length)
+		{
+			UnityRuntimeServices.Invoke(playerWeapon, "setWeapon", new object[] { nullWeapon, 1 }, typeof(MonoBehaviour));
+		}
+		else
+		{
+			UnityRuntimeServices.Invoke(playerWeapon, "setWeapon", new object[] { primaries[RuntimeServices.NormalizeArrayIndex((Array)primaries, equippedPrimary)], 1 }, typeof(MonoBehaviour));
+		}
+		if (equippedSecondary == ((Array)primaries).Length)
+		{
+			UnityRuntimeServices.Invoke(playerWeapon, "setWeapon", new object[] { nullWeapon, 2 }, typeof(MonoBehaviour));
+		}
+		else
+		{
+			UnityRuntimeServices.Invoke(playerWeapon, "setWeapon", new object[] { primaries[RuntimeServices.NormalizeArrayIndex((Array)primaries, equippedSecondary)], 2 }, typeof(MonoBehaviour));
+		}
+		if (equippedSpecial == ((Array)specials).Length)
+		{
+			UnityRuntimeServices.Invoke(playerWeapon, "setWeapon", new object[] { nullWeapon, 3 }, typeof(MonoBehaviour));
+		}
+		else
+		{
+			UnityRuntimeServices.Invoke(playerWeapon, "setWeapon", new object[] { specials[RuntimeServices.NormalizeArrayIndex((Array)specials, equippedSpecial)], 3 }, typeof(MonoBehaviour));
+		}
+	}
+
+	public void leaveStore()
+	{
+		store self_ = this;
+		self_.exitStore();
+	}
+
+	public void addScore(int points)
+	{
+		waveMoney = (int)(waveMoney + points * scoring.multiplier);
+	}
+
+	public void backupWeapons()
+	{
+		selectedSidearmBackup = equippedSidearm;
+		selectedPrimaryBackup = equippedPrimary;
+		selectedSecondaryBackup = equippedSecondary;
+		selectedSpecialBackup = equippedSpecial;
+		moneyBackup = money;
+	}
+
+	public void restoreWeapons()
+	{
+		equippedSidearm = selectedSidearmBackup;
+		equippedPrimary = selectedPrimaryBackup;
+		equippedSecondary = selectedSecondaryBackup;
+		equippedSpecial = selectedSpecialBackup;
+		money = moneyBackup;
+		int i = default(int);
+		for (i = 0; i < ((Array)sidearmWeaponStats).Length; i = i + 1)
+		{
+			sidearmWeaponStats[RuntimeServices.NormalizeArrayIndex((Array)sidearmWeaponStats, i)].purchasedInSession = false;
+		}
+		for (i = 0; i < ((Array)primaryWeaponStats).Length; i = i + 1)
+		{
+			primaryWeaponStats[RuntimeServices.NormalizeArrayIndex((Array)primaryWeaponStats, i)].purchasedInSession = false;
+		}
+		for (i = 0; i < ((Array)secondaryWeaponStats).Length; i = i + 1)
+		{
+			secondaryWeaponStats[RuntimeServices.NormalizeArrayIndex((Array)secondaryWeaponStats, i)].purchasedInSession = false;
+		}
+		for (i = 0; i < ((Array)specialWeaponStats).Length; i = i + 1)
+		{
+			specialWeaponStats[RuntimeServices.NormalizeArrayIndex((Array)specialWeaponStats, i)].purchasedInSession = false;
+		}
+	}
+
+	public string buildLabel(weaponstats st)
+	{
+		return st.weaponInfo + "\n\nDamage: " + st.damage + "\nFire Rate: " + st.fireRate + "\nClip Size: " + st.clipSize + "\nReload Time: " + st.reloadTime + "\nAccuracy: " + st.accuracy;
+	}
+
+	public void pickWeaponStats()
+	{
+		if (selectedSlot == 0)
+		{
+			store self_ = this;
+			self_.infoString = sidearmLabels[RuntimeServices.NormalizeArrayIndex((Array)sidearmLabels, selectedSidearm)];
+			store self_2 = this;
+			self_2.gunName = sidearmNames[RuntimeServices.NormalizeArrayIndex((Array)sidearmNames, selectedSidearm)];
+			store self_3 = this;
+			self_3.gunCost = sidearmWeaponStats[RuntimeServices.NormalizeArrayIndex((Array)sidearmWeaponStats, selectedSidearm)].cost;
+		}
+		else
+		{
+			if (selectedSlot == 1)
+			{
+				store self_4 = this;
+				self_4.infoString = primaryLabels[RuntimeServices.NormalizeArrayIndex((Array)primaryLabels, selectedPrimary)];
+				store self_5 = this;
+				self_5.gunName = primaryNames[RuntimeServices.NormalizeArrayIndex((Array)primaryNames, selectedPrimary)];
+				store self_6 = this;
+				self_6.gunCost = primaryWeaponStats[RuntimeServices.NormalizeArrayIndex((Array)primaryWeaponStats, selectedPrimary)].cost;
+			}
+			else
+			{
+				if (selectedSlot == 2)
+				{
+					store self_7 = this;
+					self_7.infoString = secondaryLabels[RuntimeServices.NormalizeArrayIndex((Array)secondaryLabels, selectedSecondary)];
+					store self_8 = this;
+					self_8.gunName = primaryNames[RuntimeServices.NormalizeArrayIndex((Array)primaryNames, selectedSecondary)];
+					store self_9 = this;
+					self_9.gunCost = primaryWeaponStats[RuntimeServices.NormalizeArrayIndex((Array)primaryWeaponStats, selectedSecondary)].cost;
+				}
+				else
+				{
+					if (selectedSlot == 3)
+					{
+						store self_10 = this;
+						self_10.infoString = specialLabels[RuntimeServices.NormalizeArrayIndex((Array)specialLabels, selectedSpecial)];
+						store self_11 = this;
+						self_11.gunName = specialNames[RuntimeServices.NormalizeArrayIndex((Array)specialNames, selectedSpecial)];
+						store self_12 = this;
+						self_12.gunCost = specialWeaponStats[RuntimeServices.NormalizeArrayIndex((Array)specialWeaponStats, selectedSpecial)].cost;
+					}
+				}
+			}
+		}
+	}
+
+	public weaponstats getSelectedStats()
+	{
+		weaponstats stats = default(weaponstats);
+		if (selectedSlot == 0)
+		{
+			stats = sidearmWeaponStats[RuntimeServices.NormalizeArrayIndex((Array)sidearmWeaponStats, selectedSidearm)];
+		}
+		else
+		{
+			if (selectedSlot == 1)
+			{
+				stats = primaryWeaponStats[RuntimeServices.NormalizeArrayIndex((Array)primaryWeaponStats, selectedPrimary)];
+			}
+			else
+			{
+				if (selectedSlot == 2)
+				{
+					stats = primaryWeaponStats[RuntimeServices.NormalizeArrayIndex((Array)primaryWeaponStats, selectedSecondary)];
+				}
+				else
+				{
+					if (selectedSlot == 3)
+					{
+						stats = specialWeaponStats[RuntimeServices.NormalizeArrayIndex((Array)specialWeaponStats, selectedSpecial)];
+					}
+				}
+			}
+		}
+		return stats;
+	}
+
+	public void equipWeapon()
+	{
+		store self_ = this;
+		if (selectedSlot == 0)
+		{
+			equippedSidearm = selectedSidearm;
+		}
+		else
+		{
+			if (selectedSlot == 1)
+			{
+				equippedPrimary = selectedPrimary;
+			}
+			else
+			{
+				if (selectedSlot == 2)
+				{
+					equippedSecondary = selectedSecondary;
+				}
+				else
+				{
+					if (selectedSlot == 3)
+					{
+						equippedSpecial = selectedSpecial;
+					}
+				}
+			}
+		}
+		self_.updateSlots();
+	}
+
+	public void unequipWeapon()
+	{
+		store self_ = this;
+		if (selectedSlot == 0)
+		{
+			equippedSidearm = ((Array)sidearms).Length;
+		}
+		else
+		{
+			if (selectedSlot == 1)
+			{
+				equippedPrimary = ((Array)primaries).Length;
+			}
+			else
+			{
+				if (selectedSlot == 2)
+				{
+					equippedSecondary = ((Array)primaries).Length;
+				}
+				else
+				{
+					if (selectedSlot == 3)
+					{
+						equippedSpecial = ((Array)specials).Length;
+					}
+				}
+			}
+		}
+		self_.updateSlots();
+	}
+
+	public void buyAmmo()
+	{
+		weapon = selectedStats.weapon;
+		object gun = weapon.GetComponent("gunscript");
+		if (RuntimeServices.EqualityOperator(gun, null))
+		{
+			gun = weapon.GetComponent("launcherscript");
+		}
+		if (RuntimeServices.ToBool(RuntimeServices.InvokeBinaryOperator("op_LessThan", RuntimeServices.GetProperty(gun, "clips"), RuntimeServices.GetProperty(gun, "maxClips"))))
+		{
+			RuntimeServices.SetProperty(gun, "clips", RuntimeServices.InvokeBinaryOperator("op_Addition", RuntimeServices.GetProperty(gun, "clips"), 1));
+			UnityRuntimeServices.Invoke(gun, "SendMessage", new object[] { "updateClips", RuntimeServices.GetProperty(gun, "clips") }, typeof(MonoBehaviour));
+			money = money - ammoCost;
+		}
+	}
+
+	public GameObject[] sortWeapons(GameObject[] w)
+	{
+		GameObject[] sortedWeapons = new GameObject[((Array)w).Length];
+		int[] indexes = new int[((Array)w).Length];
+		int[] weights = new int[((Array)w).Length];
+		int i = 0;
+		for (i = 0; i < ((Array)indexes).Length; i = i + 1)
+		{
+			indexes[RuntimeServices.NormalizeArrayIndex((Array)indexes, i)] = i;
+			weights[RuntimeServices.NormalizeArrayIndex((Array)weights, i)] = RuntimeServices.UnboxInt32(RuntimeServices.GetProperty(w[RuntimeServices.NormalizeArrayIndex((Array)w, i)].GetComponentInChildren(typeof(weaponstats)), "cost"));
+		}
+		Array.Sort(weights, indexes);
+		for (i = 0; i < ((Array)weights).Length; i = i + 1)
+		{
+			sortedWeapons[RuntimeServices.NormalizeArrayIndex((Array)sortedWeapons, i)] = w[RuntimeServices.NormalizeArrayIndex((Array)w, indexes[RuntimeServices.NormalizeArrayIndex((Array)indexes, i)])];
+		}
+		return sortedWeapons;
+	}
+
+	public void addHealth()
+	{
+		playerhealth.currentHealth = playerhealth.currentHealth + healthAdd;
+		if (playerhealth.currentHealth > playerhealth.fullHealth)
+		{
+			playerhealth.currentHealth = playerhealth.fullHealth;
+		}
+	}
+
+	public void Main()
+	{
+	}
+}
