@@ -162,10 +162,12 @@ public class leaderboardtest : MonoBehaviour
 	
 	public virtual void processHighScores()
 	{
-		temp = scores.Split(new char[] {'|'});
+		temp = scores.Split(new char[] {'|'}, StringSplitOptions.RemoveEmptyEntries);
+		user = new string[10];
+		score = new string[10];
 		checked
 		{
-			for (int i = 0; i < 10; i++)
+			for (int i = 0; i < temp.Length && i < 10; i++)
 			{
 				Debug.Log(temp[i]);
 				tempy = temp[i].Split(new char[] {'&'});

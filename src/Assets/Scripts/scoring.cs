@@ -81,6 +81,7 @@ public class scoring : MonoBehaviour
       endTime= (int)Time.time + timeLimit;
       Time.timeScale=1;
       timeup=false;
+      failed=false;
       timeout=false;
       timeBonus=1;
       subtractTime=Time.time+subtractInterval;

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+[System.Serializable]
+public class enemyaibomber : MonoBehaviour
+{
+   public bool isChasing = false;
+
+   public void Main()
+   {
+   }
+}

@@ -1,0 +1,96 @@
+// UnityScript runtime replacement: the Boo and UnityScript runtime services that the scripts, compiled from
+// UnityScript to C#, call for their dynamic typing. Written from those calls; no registry serves the real one.
+using System;
+using System.Collections;
+using System.Linq;
+using System.Reflection;
+
+namespace Boo.Lang.Runtime
+{
+    public static class RuntimeServices
+    {
+        public static object Coerce(object value, Type toType) =>
+            value == null || toType.IsInstanceOfType(value) ? value : Convert.ChangeType(value, toType);
+
+        public static int NormalizeArrayIndex(Array array, int index) => index < 0 ? index + array.Length : index;
+
+        // A public property or field of that name.
+        public static object GetProperty(object target, string name)
+        {
+            var type = target.GetType();
+            var property = type.GetProperty(name);
+            return property != null ? property.GetValue(target) : type.GetField(name).GetValue(target);
+        }
+
+        public static object SetProperty(object target, string name, object value)
+        {
+            var type = target.GetType();
+            var property = type.GetProperty(name);
+            if (property != null) property.SetValue(target, Coerce(value, property.PropertyType));
+            else type.GetField(name).SetValue(target, Coerce(value, type.GetField(name).FieldType));
+            return value;
+        }
+
+        public static bool ToBool(object value) => value is bool b ? b : value != null;
+
+        public static bool EqualityOperator(object lhs, object rhs)
+        {
+            var op = Operator("op_Equality", lhs, rhs);
+            return op != null ? (bool)op.Invoke(null, new[] { lhs, rhs }) : Equals(lhs, rhs);
+        }
+
+        // op_Addition (numbers, or strings joined) and op_LessThan, or the operands' own operator of that name.
+        public static object InvokeBinaryOperator(string operatorName, object lhs, object rhs)
+        {
+            var op = Operator(operatorName, lhs, rhs);
+            if (op != null) return op.Invoke(null, new[] { lhs, rhs });
+            if (operatorName == "op_Addition" && (lhs is string || rhs is string)) return string.Concat(lhs, rhs);
+            double a = Convert.ToDouble(lhs), b = Convert.ToDouble(rhs);
+            if (operatorName == "op_LessThan") return a < b;
+            if (operatorName != "op_Addition") throw new ArgumentException("no operator " + operatorName);
+            return lhs is int && rhs is int ? (object)((int)lhs + (int)rhs) : a + b;
+        }
+
+        public static int UnboxInt32(object value) => Convert.ToInt32(value);
+
+        static MethodInfo Operator(string name, object lhs, object rhs) =>
+            new[] { lhs?.GetType(), rhs?.GetType() }.Where(t => t != null)
+                .SelectMany(t => t.GetMethods(BindingFlags.Public | BindingFlags.Static | BindingFlags.FlattenHierarchy))
+                .FirstOrDefault(m => m.Name == name && UnityScript.Lang.UnityRuntimeServices.Accepts(m, new[] { lhs, rhs }));
+    }
+}
+
+namespace UnityScript.Lang
+{
+    public static class UnityRuntimeServices
+    {
+        public static IEnumerator GetEnumerator(object obj) => ((IEnumerable)obj).GetEnumerator();
+
+        // Writes an element back into a value-type array; the elements here are objects, so there is nothing to do.
+        public static void Update(IEnumerator enumerator, object newValue) { }
+
+        // Calls a method by name on an object, or a static one on a Type; parameters left out take their defaults.
+        public static object Invoke(object target, string name, object[] args, Type scriptBaseType)
+        {
+            var type = target as Type ?? target.GetType();
+            var flags = target is Type ? BindingFlags.Public | BindingFlags.Static : BindingFlags.Public | BindingFlags.Instance;
+            var method = type.GetMethods(flags).First(m => m.Name == name && Accepts(m, args));
+            var parameters = method.GetParameters();
+            var values = parameters.Select((p, i) => i < args.Length ? Boo.Lang.Runtime.RuntimeServices.Coerce(args[i], p.ParameterType) : p.DefaultValue);
+            return method.Invoke(target is Type ? null : target, values.ToArray());
+        }
+
+        internal static bool Accepts(MethodBase method, object[] args)
+        {
+            var parameters = method.GetParameters();
+            return parameters.Length >= args.Length && parameters.Skip(args.Length).All(p => p.IsOptional)
+                && args.Zip(parameters, (a, p) => a == null ? !p.ParameterType.IsValueType : p.ParameterType.IsInstanceOfType(a) || a is IConvertible && p.ParameterType.IsPrimitive)
+                    .All(ok => ok);
+        }
+    }
+
+    public static class Extensions
+    {
+        public static int get_length(Array a) => a.Length;
+    }
+}
