@@ -22,11 +22,21 @@ public class PlayTests
         Assert.Equal(4, Game.Tagged("Enemy").Length);
         foreach (var enemy in Game.Tagged("Enemy")) Game.Damage(enemy, 1000f);
         Game.Run("wait 3");
+        var shop = Game.Get<store>("ScoreCounter");
+        Assert.Equal((150, 40), (shop.money, shop.waveMoney));
         Assert.Contains("\"Wave 1\"", Game.Screen);
         Game.Run("wait 1");
         Assert.Contains("\"Wave 1 Complete!\"", Game.Screen);
+        Assert.Equal(190, shop.money);
         Game.Run("wait 2");
         Assert.Contains("\"Starting Wave 2!\"", Game.Screen);
+        for (int second = 0; second < 90 && !scoring.timeup; second++)
+        {
+            foreach (var enemy in Game.Tagged("Enemy")) Game.Damage(enemy, 1000f);
+            Game.Run("wait 1");
+        }
+        Assert.Contains("\"Congratulations, You Won!", Game.Screen);
+        Assert.Equal(3, Game.Get<wavecontroller>("ScoreCounter").curWave);
     }
 
     [Fact]
@@ -52,6 +62,8 @@ public class PlayTests
         Game.Damage(GameObject.FindWithTag("Player"), 400f);
         Game.Run("wait 0.1");
         Assert.Contains("\"Game Over! \\n \\n Your Score was 0", Game.Screen);
+        Game.Run("press tab");
+        Assert.False(store.storeActive);
         Game.Run("click Try again?", "type Tester", "click Submit", "click I'm Ready", "click Done");
         Game.Get<healthmanager>("Player").currentHealth = 10000;
         Game.Run("wait 68.5");
