@@ -21,6 +21,7 @@ namespace UnityEngine
         public override int GetHashCode() => base.GetHashCode();
         static bool IsNull(Object o) => (object)o == null || o.destroyed;
 
+        // The scripts destroy whole objects; they go at the end of the frame, or after t s of game time.
         public static void Destroy(Object obj, float t = 0f)
         {
             if (t > 0f) Engine.StartRoutine(null, DestroyLater(obj, t));
