@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using Boo.Lang.Runtime;
 using UnityEngine;
 using Object = UnityEngine.Object;
@@ -29,6 +30,14 @@ public class store : MonoBehaviour
 	public int startMoney;
 
 	private int moneyBackup;
+
+	private float healthBackup;
+
+	private int healthCostBackup;
+
+	private List<weaponstats> soldInSession;
+
+	private Dictionary<object, object> clipsBackup;
 
 	private GameObject nullWeapon;
 
@@ -433,6 +442,7 @@ public class store : MonoBehaviour
 						{
 							money = money + gunCost;
 							selectedStats.purchased = false;
+							soldInSession.Add(selectedStats);
 							self_.unequipWeapon();
 						}
 						if (GUI.Button(new Rect(5, 35, 70, 25), "Equip"))
@@ -625,6 +635,10 @@ public class store : MonoBehaviour
 		selectedSecondaryBackup = equippedSecondary;
 		selectedSpecialBackup = equippedSpecial;
 		moneyBackup = money;
+		healthBackup = playerhealth.currentHealth;
+		healthCostBackup = healthCost;
+		soldInSession = new List<weaponstats>();
+		clipsBackup = new Dictionary<object, object>();
 	}
 
 	public void restoreWeapons()
@@ -634,6 +648,17 @@ public class store : MonoBehaviour
 		equippedSecondary = selectedSecondaryBackup;
 		equippedSpecial = selectedSpecialBackup;
 		money = moneyBackup;
+		playerhealth.currentHealth = healthBackup;
+		healthCost = healthCostBackup;
+		foreach (weaponstats st in soldInSession)
+		{
+			st.purchased = true;
+		}
+		foreach (KeyValuePair<object, object> c in clipsBackup)
+		{
+			RuntimeServices.SetProperty(c.Key, "clips", c.Value);
+			UnityRuntimeServices.Invoke(c.Key, "SendMessage", new object[] { "updateClips", c.Value }, typeof(MonoBehaviour));
+		}
 		int i = default(int);
 		for (i = 0; i < ((Array)sidearmWeaponStats).Length; i = i + 1)
 		{
@@ -810,6 +835,7 @@ public class store : MonoBehaviour
 		}
 		if (RuntimeServices.ToBool(RuntimeServices.InvokeBinaryOperator("op_LessThan", RuntimeServices.GetProperty(gun, "clips"), RuntimeServices.GetProperty(gun, "maxClips"))))
 		{
+			clipsBackup.TryAdd(gun, RuntimeServices.GetProperty(gun, "clips"));
 			RuntimeServices.SetProperty(gun, "clips", RuntimeServices.InvokeBinaryOperator("op_Addition", RuntimeServices.GetProperty(gun, "clips"), 1));
 			UnityRuntimeServices.Invoke(gun, "SendMessage", new object[] { "updateClips", RuntimeServices.GetProperty(gun, "clips") }, typeof(MonoBehaviour));
 			money = money - ammoCost;

@@ -66,6 +66,9 @@ public class MenuTests
         Game.Run("press q", "click Select Primary", "click Shotgun", "click Buy Ammo");
         Assert.Equal(3, Game.Get<launcherscript>(weapons[1]).clips);
         Assert.Equal(30, shop.money);
+        Game.Run("click Sell", "click Cancel");
+        Assert.Equal((2, 50, true), (Game.Get<launcherscript>(weapons[1]).clips, shop.money, Game.Get<weaponstats>(weapons[1]).purchased));
+        Game.Run("press q", "click Select Primary", "click Shotgun", "click Buy Ammo");
         Game.Run("click None", "click Equip", "click Shotgun", "click Sell", "press tab");
         Assert.Equal(80, shop.money);
         Assert.Equal("nullWeapon", weapons[1].name);

@@ -53,6 +53,11 @@ public class RuleTests
         Game.Damage(health.gameObject, 200f);
         Game.Run("click Health: $50", "click Health: $75");
         Assert.Equal((100f, 25, 100), (health.currentHealth, shop.money, shop.healthCost));
+        Game.Run("click Cancel");
+        Game.Damage(health.gameObject, 200f);
+        Game.Run("press tab", "click Health: $" + shop.healthCost, "click Cancel");
+        Assert.Equal((50f, 150, 50), (health.currentHealth, shop.money, shop.healthCost));
+        Game.Run("press tab", "click Health: $50", "click Health: $75");
         Game.Damage(health.gameObject, 200f);
         Game.Run("click Health: $100", "click Select Primary", "click Shotgun", "click Purchase");
         Assert.Equal((50f, 25), (health.currentHealth, shop.money));

@@ -192,7 +192,7 @@ public class launcherscript : MonoBehaviour
 	{
 		Rigidbody rigidbody;
 		rigidbody = (Rigidbody)(Object.Instantiate(projectile, ((Component)this).transform.position, ((Component)this).transform.rotation));
-		rigidbody.velocity = ((Component)this).transform.TransformDirection(new Vector3(0, 0, initialSpeed));
+		rigidbody.velocity = SprayDirection() * initialSpeed;
 		Physics.IgnoreCollision((Collider)(RuntimeServices.Coerce(((Component)rigidbody).collider, typeof(Collider))), (Collider)(RuntimeServices.Coerce(((Component)((Component)this).transform.root).collider, typeof(Collider))));
 		m_LastFrameShot = Time.frameCount;
 		((Behaviour)this).enabled = true;

@@ -115,6 +115,7 @@ public class scoring : MonoBehaviour
 	    Time.timeScale=1;
 	    Application.LoadLevel(1);
 	 }
+	 GUI.EndGroup();
       } else if (timeup){
 	 GUI.BeginGroup(new Rect(Screen.width/2f-100,10,200,200));
 	 GUI.Box(new Rect(0,0,200,130),"Congratulations, You Won! \n \n Your Score was "+score+"\n Time Bonus : "+Mathf.Round(timeBonus)+"\n Accuracy : "+Mathf.Round((accuracy))+"%  , Bonus : "+Mathf.Round(10*accuracy)+"\n Enemies Killed : "+enemydamagereceiver.enemiesKilled+"\n Damage Taken : "+healthmanager.damageTaken);	
@@ -122,6 +123,7 @@ public class scoring : MonoBehaviour
 	    Time.timeScale=1;
 	    Application.LoadLevel(1);
 	 }
+	 GUI.EndGroup();
       }if(startMenu){
 	 GUI.BeginGroup(new Rect(Screen.width/2f-170, 55, 340, 320));
 	 Time.timeScale=0;
