@@ -113,8 +113,9 @@ public class PlayTests
         Assert.False(Game.Get<Renderer>(weapons[0]).enabled);
         Game.Run("press mouse0");
         Assert.Equal(6, Game.Count("Bullet(Clone)"));
-        Assert.All(Object.FindObjectsOfType(typeof(Rigidbody)).Cast<Rigidbody>().Where(b => b.name == "Bullet(Clone)"), b => Assert.Equal(30, b.velocity.z));
-        Assert.Equal(6, Object.FindObjectsOfType(typeof(Rigidbody)).Cast<Rigidbody>().Where(b => b.name == "Bullet(Clone)").Select(b => b.velocity.x).Distinct().Count());
+        var bullets = Object.FindObjectsOfType(typeof(Rigidbody)).Cast<Rigidbody>().Where(b => b.name == "Bullet(Clone)").ToList();
+        Assert.All(bullets, b => Assert.Equal(30, b.velocity.z));
+        Assert.Equal(6, bullets.Select(b => b.velocity.x).Distinct().Count());
         Assert.Equal(5, shotgun.bulletsLeft);
         Assert.Equal(shotgun.maxSpread, shotgun.shotSpread, 3);
         Assert.True(shotgun.muzzleFlash.enabled);
