@@ -3,7 +3,7 @@ using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
-// J5 spawner, J11 / J12 enemies, J13 enemy damage, J14 explosion, J15 radar, J17 gizmos.
+// The spawner, the melee and launcher enemies, enemy damage, the explosion, the radar and the gizmos.
 public class EnemyTests
 {
     static GameObject Melee => Game.Wave(0, 0).spawnCharacter;

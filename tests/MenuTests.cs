@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-// J1 title screen, J2 name entry, J3 store, J7 leaderboard.
+// The title screen, name entry, the store, the leaderboard.
 public class MenuTests
 {
     [Fact]

@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// J4 waves, J6 score and end, J8 weapons, J9 launcher, J10 health, J16 pause.
+// Waves, score and the end of the game, weapon handling, the launcher weapon, player health, pause and the cursor.
 public class PlayTests
 {
     [Fact]
