@@ -201,13 +201,12 @@ public class store : MonoBehaviour
 
 	public void Start()
 	{
-		store self_ = this;
 		player = GameObject.FindWithTag("Player");
 		playerhealth = (healthmanager)player.GetComponent(typeof(healthmanager));
 		weaponstats weaponStats = null;
 		int i = default(int);
 		money = startMoney;
-		sidearms = self_.sortWeapons(GameObject.FindGameObjectsWithTag("Sidearm"));
+		sidearms = sortWeapons(GameObject.FindGameObjectsWithTag("Sidearm"));
 		sidearmNames = new string[(((Array)sidearms).Length) + 1];
 		sidearmGUIContent = new GUIContent[(((Array)sidearms).Length) + 1];
 		sidearmLabels = new string[(((Array)sidearms).Length) + 1];
@@ -220,17 +219,17 @@ public class store : MonoBehaviour
 			weaponStats = (weaponstats)w.GetComponentInChildren(typeof(weaponstats));
 			sidearmNames[RuntimeServices.NormalizeArrayIndex((Array)sidearmNames, i)] = weaponStats.description;
 			sidearmGUIContent[RuntimeServices.NormalizeArrayIndex((Array)sidearmGUIContent, i)] = new GUIContent(weaponStats.description, weaponStats.tooltip);
-			sidearmLabels[RuntimeServices.NormalizeArrayIndex((Array)sidearmLabels, i)] = self_.buildLabel(weaponStats);
+			sidearmLabels[RuntimeServices.NormalizeArrayIndex((Array)sidearmLabels, i)] = buildLabel(weaponStats);
 			sidearmWeaponStats[RuntimeServices.NormalizeArrayIndex((Array)sidearmWeaponStats, i)] = weaponStats;
 			i = i + 1;
 		}
 		sidearmNames[RuntimeServices.NormalizeArrayIndex((Array)sidearmNames, i)] = nullStats.description;
 		sidearmGUIContent[RuntimeServices.NormalizeArrayIndex((Array)sidearmGUIContent, i)] = new GUIContent(nullStats.description, nullStats.tooltip);
-		sidearmLabels[RuntimeServices.NormalizeArrayIndex((Array)sidearmLabels, i)] = self_.buildLabel(nullStats);
+		sidearmLabels[RuntimeServices.NormalizeArrayIndex((Array)sidearmLabels, i)] = buildLabel(nullStats);
 		sidearmWeaponStats[RuntimeServices.NormalizeArrayIndex((Array)sidearmWeaponStats, i)] = nullStats;
 		selectedSidearm = 0;
 		equippedSidearm = 0;
-		primaries = self_.sortWeapons(GameObject.FindGameObjectsWithTag("Primary"));
+		primaries = sortWeapons(GameObject.FindGameObjectsWithTag("Primary"));
 		primaryNames = new string[(((Array)primaries).Length) + 1];
 		primaryGUIContent = new GUIContent[(((Array)primaries).Length) + 1];
 		primaryTextureSelected = new Texture[(((Array)primaries).Length) + 1];
@@ -247,26 +246,26 @@ public class store : MonoBehaviour
 			primaryNames[RuntimeServices.NormalizeArrayIndex((Array)primaryNames, i)] = weaponStats.description;
 			primaryGUIContent[RuntimeServices.NormalizeArrayIndex((Array)primaryGUIContent, i)] = new GUIContent(weaponStats.description, weaponStats.tooltip);
 			primaryTextureSelected[RuntimeServices.NormalizeArrayIndex((Array)primaryTextureSelected, i)] = weaponStats.iconUnpurchased;
-			primaryLabels[RuntimeServices.NormalizeArrayIndex((Array)primaryLabels, i)] = self_.buildLabel(weaponStats);
+			primaryLabels[RuntimeServices.NormalizeArrayIndex((Array)primaryLabels, i)] = buildLabel(weaponStats);
 			primaryWeaponStats[RuntimeServices.NormalizeArrayIndex((Array)primaryWeaponStats, i)] = weaponStats;
 			secondaryTextureSelected[RuntimeServices.NormalizeArrayIndex((Array)secondaryTextureSelected, i)] = weaponStats.iconUnpurchased;
 			secondaryGUIContent[RuntimeServices.NormalizeArrayIndex((Array)secondaryGUIContent, i)] = new GUIContent(weaponStats.description, weaponStats.tooltip);
-			secondaryLabels[RuntimeServices.NormalizeArrayIndex((Array)secondaryLabels, i)] = self_.buildLabel(weaponStats);
+			secondaryLabels[RuntimeServices.NormalizeArrayIndex((Array)secondaryLabels, i)] = buildLabel(weaponStats);
 			secondaryWeaponStats[RuntimeServices.NormalizeArrayIndex((Array)secondaryWeaponStats, i)] = weaponStats;
 			i = i + 1;
 		}
 		primaryNames[RuntimeServices.NormalizeArrayIndex((Array)primaryNames, i)] = nullStats.description;
 		primaryGUIContent[RuntimeServices.NormalizeArrayIndex((Array)primaryGUIContent, i)] = new GUIContent(nullStats.description, nullStats.tooltip);
-		primaryLabels[RuntimeServices.NormalizeArrayIndex((Array)primaryLabels, i)] = self_.buildLabel(nullStats);
+		primaryLabels[RuntimeServices.NormalizeArrayIndex((Array)primaryLabels, i)] = buildLabel(nullStats);
 		primaryWeaponStats[RuntimeServices.NormalizeArrayIndex((Array)primaryWeaponStats, i)] = nullStats;
 		secondaryGUIContent[RuntimeServices.NormalizeArrayIndex((Array)secondaryGUIContent, i)] = new GUIContent(nullStats.description, nullStats.tooltip);
-		secondaryLabels[RuntimeServices.NormalizeArrayIndex((Array)secondaryLabels, i)] = self_.buildLabel(nullStats);
+		secondaryLabels[RuntimeServices.NormalizeArrayIndex((Array)secondaryLabels, i)] = buildLabel(nullStats);
 		secondaryWeaponStats[RuntimeServices.NormalizeArrayIndex((Array)secondaryWeaponStats, i)] = nullStats;
 		selectedPrimary = i;
 		equippedPrimary = i;
 		selectedSecondary = i;
 		equippedSecondary = i;
-		specials = self_.sortWeapons(GameObject.FindGameObjectsWithTag("Special"));
+		specials = sortWeapons(GameObject.FindGameObjectsWithTag("Special"));
 		specialNames = new string[(((Array)specials).Length) + 1];
 		specialGUIContent = new GUIContent[(((Array)specials).Length) + 1];
 		specialLabels = new string[(((Array)specials).Length) + 1];
@@ -277,13 +276,13 @@ public class store : MonoBehaviour
 			weaponStats = (weaponstats)w.GetComponentInChildren(typeof(weaponstats));
 			specialNames[RuntimeServices.NormalizeArrayIndex((Array)specialNames, i)] = weaponStats.description;
 			specialGUIContent[RuntimeServices.NormalizeArrayIndex((Array)specialGUIContent, i)] = new GUIContent(weaponStats.description, weaponStats.tooltip);
-			specialLabels[RuntimeServices.NormalizeArrayIndex((Array)specialLabels, i)] = self_.buildLabel(weaponStats);
+			specialLabels[RuntimeServices.NormalizeArrayIndex((Array)specialLabels, i)] = buildLabel(weaponStats);
 			specialWeaponStats[RuntimeServices.NormalizeArrayIndex((Array)specialWeaponStats, i)] = weaponStats;
 			i = i + 1;
 		}
 		specialNames[RuntimeServices.NormalizeArrayIndex((Array)specialNames, i)] = nullStats.description;
 		specialGUIContent[RuntimeServices.NormalizeArrayIndex((Array)specialGUIContent, i)] = new GUIContent(nullStats.description, nullStats.tooltip);
-		specialLabels[RuntimeServices.NormalizeArrayIndex((Array)specialLabels, i)] = self_.buildLabel(nullStats);
+		specialLabels[RuntimeServices.NormalizeArrayIndex((Array)specialLabels, i)] = buildLabel(nullStats);
 		specialWeaponStats[RuntimeServices.NormalizeArrayIndex((Array)specialWeaponStats, i)] = nullStats;
 		selectedSpecial = i;
 		equippedSpecial = i;
@@ -342,16 +341,15 @@ public class store : MonoBehaviour
 
 	public void Update()
 	{
-		store self_ = this;
 		if (Input.GetButtonDown("AccessStore") && !storeActive && !scoring.timeup)
 		{
-			self_.activateStore();
+			activateStore();
 		}
 		else
 		{
 			if (Input.GetButtonDown("AccessStore") && storeActive)
 			{
-				self_.exitStore();
+				exitStore();
 			}
 		}
 		if (!wavecontroller.inWave && waveMoney > 0)
@@ -363,10 +361,9 @@ public class store : MonoBehaviour
 
 	public void OnGUI()
 	{
-		store self_ = this;
 		if (storeActive)
 		{
-			self_.calculateGUILayout();
+			calculateGUILayout();
 			GUI.Label(new Rect(80, 0, 600, 60), storeImage);
 			GUI.BeginGroup(storeBox, storeStyle);
 			GUI.Box(weaponListBox, weaponListTexture);
@@ -400,19 +397,19 @@ public class store : MonoBehaviour
 			}
 			GUI.Label(new Rect(Screen.width / 2 - 20, 40, 100, 60), GUI.tooltip, toolTipGStyle);
 			GUI.BeginGroup(infoBox);
-			self_.pickWeaponStats();
+			pickWeaponStats();
 			GUI.Box(new Rect(0, 0, infoBox.width, infoBox.height), weaponListTexture);
 			GUI.Label(new Rect(0, 0, infoBox.width, infoBox.height), gunName, titleStyle);
 			GUI.Label(new Rect(0, 30, infoBox.width, infoBox.height), infoString, labelStyle);
 			GUI.EndGroup();
 			GUI.BeginGroup(purchaseBox);
 			GUI.Box(new Rect(0, 0, purchaseBox.width, purchaseBox.height), weaponListTexture);
-			selectedStats = self_.getSelectedStats();
+			selectedStats = getSelectedStats();
 			if (!wavecontroller.inWave && GUI.Button(new Rect(110, 35, 80, 25), "Health: $" + healthCost) && !(money < healthCost) && playerhealth.currentHealth < playerhealth.fullHealth)
 			{
 				money = money - healthCost;
 				healthCost = healthCost + hcostAdd;
-				self_.addHealth();
+				addHealth();
 			}
 			if (!selectedStats.purchased && !selectedStats.purchasedInSession)
 			{
@@ -421,7 +418,7 @@ public class store : MonoBehaviour
 				{
 					money = money - gunCost;
 					selectedStats.purchasedInSession = true;
-					self_.equipWeapon();
+					equipWeapon();
 				}
 			}
 			else
@@ -443,17 +440,17 @@ public class store : MonoBehaviour
 							money = money + gunCost;
 							selectedStats.purchased = false;
 							soldInSession.Add(selectedStats);
-							self_.unequipWeapon();
+							unequipWeapon();
 						}
 						if (GUI.Button(new Rect(5, 35, 70, 25), "Equip"))
 						{
-							self_.equipWeapon();
+							equipWeapon();
 						}
 						if (!RuntimeServices.ToBool(RuntimeServices.GetProperty(gun, "infiniteAmmo")))
 						{
 							if (GUI.Button(new Rect(5, 65, 70, 25), "Buy Ammo") && !(money < ammoCost))
 							{
-								self_.buyAmmo();
+								buyAmmo();
 							}
 							UnityRuntimeServices.Invoke(typeof(GUI), "Label", new object[] { new Rect(75, 65, 70, 25), RuntimeServices.InvokeBinaryOperator("op_Addition", "$" + ammoCost + "  /  ", RuntimeServices.GetProperty(gun, "clips")), labelStyle }, typeof(MonoBehaviour));
 						}
@@ -462,7 +459,7 @@ public class store : MonoBehaviour
 					{
 						if (GUI.Button(new Rect(5, 5, 70, 25), "Equip"))
 						{
-							self_.equipWeapon();
+							equipWeapon();
 						}
 					}
 				}
@@ -476,11 +473,11 @@ public class store : MonoBehaviour
 						{
 							money = money + gunCost;
 							selectedStats.purchasedInSession = false;
-							self_.unequipWeapon();
+							unequipWeapon();
 						}
 						if (GUI.Button(new Rect(5, 35, 70, 25), "Equip"))
 						{
-							self_.equipWeapon();
+							equipWeapon();
 						}
 					}
 				}
@@ -494,12 +491,12 @@ public class store : MonoBehaviour
             GUI.Label(new Rect(moneyBox.x, moneyBox.y, moneyBox.width, moneyBox.height), "$" + money, titleStyle);
 			if (GUI.Button(new Rect(moneyBox.x - 30, moneyBox.y + moneyBox.height + 5, 60, 25), "Cancel"))
 			{
-				self_.restoreWeapons();
-				self_.exitStore();
+				restoreWeapons();
+				exitStore();
 			}
 			if (GUI.Button(new Rect(moneyBox.x + 35, moneyBox.y + moneyBox.height + 5, 60, 25), "Done"))
 			{
-				self_.exitStore();
+				exitStore();
 			}
 			GUI.EndGroup();
 		}
@@ -507,21 +504,19 @@ public class store : MonoBehaviour
 
 	public void activateStore()
 	{
-		store self_ = this;
 		BroadcastMessage("Unlock");
-		self_.deactivateWeapons();
+		deactivateWeapons();
 		Time.timeScale = 0.0f;
 		GameObject s = GameObject.FindWithTag("Player");
 		s.BroadcastMessage("Freeze");
 		storeActive = true;
 		guicontroller.state = GUIStates.store;
-		self_.backupWeapons();
-		self_.updateSlots();
+		backupWeapons();
+		updateSlots();
 	}
 
 	public void exitStore()
 	{
-		store self_ = this;
 		BroadcastMessage("Lock");
 		Time.timeScale = 1.0f;
 		int i = default(int);
@@ -561,8 +556,8 @@ public class store : MonoBehaviour
 		GameObject s = GameObject.FindWithTag("Player");
 		s.BroadcastMessage("UnFreeze");
 		guicontroller.state = GUIStates.playing;
-		self_.setWeapons();
-		self_.activateWeapons();
+		setWeapons();
+		activateWeapons();
 		lockcursor.canLock = true;
 	}
 
@@ -619,8 +614,7 @@ public class store : MonoBehaviour
 
 	public void leaveStore()
 	{
-		store self_ = this;
-		self_.exitStore();
+		exitStore();
 	}
 
 	public void addScore(int points)
@@ -687,45 +681,33 @@ public class store : MonoBehaviour
 	{
 		if (selectedSlot == 0)
 		{
-			store self_ = this;
-			self_.infoString = sidearmLabels[RuntimeServices.NormalizeArrayIndex((Array)sidearmLabels, selectedSidearm)];
-			store self_2 = this;
-			self_2.gunName = sidearmNames[RuntimeServices.NormalizeArrayIndex((Array)sidearmNames, selectedSidearm)];
-			store self_3 = this;
-			self_3.gunCost = sidearmWeaponStats[RuntimeServices.NormalizeArrayIndex((Array)sidearmWeaponStats, selectedSidearm)].cost;
+			infoString = sidearmLabels[RuntimeServices.NormalizeArrayIndex((Array)sidearmLabels, selectedSidearm)];
+			gunName = sidearmNames[RuntimeServices.NormalizeArrayIndex((Array)sidearmNames, selectedSidearm)];
+			gunCost = sidearmWeaponStats[RuntimeServices.NormalizeArrayIndex((Array)sidearmWeaponStats, selectedSidearm)].cost;
 		}
 		else
 		{
 			if (selectedSlot == 1)
 			{
-				store self_4 = this;
-				self_4.infoString = primaryLabels[RuntimeServices.NormalizeArrayIndex((Array)primaryLabels, selectedPrimary)];
-				store self_5 = this;
-				self_5.gunName = primaryNames[RuntimeServices.NormalizeArrayIndex((Array)primaryNames, selectedPrimary)];
-				store self_6 = this;
-				self_6.gunCost = primaryWeaponStats[RuntimeServices.NormalizeArrayIndex((Array)primaryWeaponStats, selectedPrimary)].cost;
+				infoString = primaryLabels[RuntimeServices.NormalizeArrayIndex((Array)primaryLabels, selectedPrimary)];
+				gunName = primaryNames[RuntimeServices.NormalizeArrayIndex((Array)primaryNames, selectedPrimary)];
+				gunCost = primaryWeaponStats[RuntimeServices.NormalizeArrayIndex((Array)primaryWeaponStats, selectedPrimary)].cost;
 			}
 			else
 			{
 				if (selectedSlot == 2)
 				{
-					store self_7 = this;
-					self_7.infoString = secondaryLabels[RuntimeServices.NormalizeArrayIndex((Array)secondaryLabels, selectedSecondary)];
-					store self_8 = this;
-					self_8.gunName = primaryNames[RuntimeServices.NormalizeArrayIndex((Array)primaryNames, selectedSecondary)];
-					store self_9 = this;
-					self_9.gunCost = primaryWeaponStats[RuntimeServices.NormalizeArrayIndex((Array)primaryWeaponStats, selectedSecondary)].cost;
+					infoString = secondaryLabels[RuntimeServices.NormalizeArrayIndex((Array)secondaryLabels, selectedSecondary)];
+					gunName = primaryNames[RuntimeServices.NormalizeArrayIndex((Array)primaryNames, selectedSecondary)];
+					gunCost = primaryWeaponStats[RuntimeServices.NormalizeArrayIndex((Array)primaryWeaponStats, selectedSecondary)].cost;
 				}
 				else
 				{
 					if (selectedSlot == 3)
 					{
-						store self_10 = this;
-						self_10.infoString = specialLabels[RuntimeServices.NormalizeArrayIndex((Array)specialLabels, selectedSpecial)];
-						store self_11 = this;
-						self_11.gunName = specialNames[RuntimeServices.NormalizeArrayIndex((Array)specialNames, selectedSpecial)];
-						store self_12 = this;
-						self_12.gunCost = specialWeaponStats[RuntimeServices.NormalizeArrayIndex((Array)specialWeaponStats, selectedSpecial)].cost;
+						infoString = specialLabels[RuntimeServices.NormalizeArrayIndex((Array)specialLabels, selectedSpecial)];
+						gunName = specialNames[RuntimeServices.NormalizeArrayIndex((Array)specialNames, selectedSpecial)];
+						gunCost = specialWeaponStats[RuntimeServices.NormalizeArrayIndex((Array)specialWeaponStats, selectedSpecial)].cost;
 					}
 				}
 			}
@@ -765,7 +747,6 @@ public class store : MonoBehaviour
 
 	public void equipWeapon()
 	{
-		store self_ = this;
 		if (selectedSlot == 0)
 		{
 			equippedSidearm = selectedSidearm;
@@ -791,12 +772,11 @@ public class store : MonoBehaviour
 				}
 			}
 		}
-		self_.updateSlots();
+		updateSlots();
 	}
 
 	public void unequipWeapon()
 	{
-		store self_ = this;
 		if (selectedSlot == 0)
 		{
 			equippedSidearm = ((Array)sidearms).Length;
@@ -822,7 +802,7 @@ public class store : MonoBehaviour
 				}
 			}
 		}
-		self_.updateSlots();
+		updateSlots();
 	}
 
 	public void buyAmmo()
