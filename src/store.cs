@@ -207,83 +207,83 @@ public class store : MonoBehaviour
 		int i = default(int);
 		money = startMoney;
 		sidearms = sortWeapons(GameObject.FindGameObjectsWithTag("Sidearm"));
-		sidearmNames = new string[(((Array)sidearms).Length) + 1];
-		sidearmGUIContent = new GUIContent[(((Array)sidearms).Length) + 1];
-		sidearmLabels = new string[(((Array)sidearms).Length) + 1];
-		sidearmWeaponStats = new weaponstats[(((Array)sidearms).Length) + 1];
+		sidearmNames = new string[sidearms.Length + 1];
+		sidearmGUIContent = new GUIContent[sidearms.Length + 1];
+		sidearmLabels = new string[sidearms.Length + 1];
+		sidearmWeaponStats = new weaponstats[sidearms.Length + 1];
 		nullWeapon = GameObject.FindWithTag("nullWeapon");
 		weaponstats nullStats = (weaponstats)nullWeapon.GetComponentInChildren(typeof(weaponstats));
 		i = 0;
 		foreach (GameObject w in sidearms)
 		{
 			weaponStats = (weaponstats)w.GetComponentInChildren(typeof(weaponstats));
-			sidearmNames[RuntimeServices.NormalizeArrayIndex((Array)sidearmNames, i)] = weaponStats.description;
-			sidearmGUIContent[RuntimeServices.NormalizeArrayIndex((Array)sidearmGUIContent, i)] = new GUIContent(weaponStats.description, weaponStats.tooltip);
-			sidearmLabels[RuntimeServices.NormalizeArrayIndex((Array)sidearmLabels, i)] = buildLabel(weaponStats);
-			sidearmWeaponStats[RuntimeServices.NormalizeArrayIndex((Array)sidearmWeaponStats, i)] = weaponStats;
+			sidearmNames[i] = weaponStats.description;
+			sidearmGUIContent[i] = new GUIContent(weaponStats.description, weaponStats.tooltip);
+			sidearmLabels[i] = buildLabel(weaponStats);
+			sidearmWeaponStats[i] = weaponStats;
 			i = i + 1;
 		}
-		sidearmNames[RuntimeServices.NormalizeArrayIndex((Array)sidearmNames, i)] = nullStats.description;
-		sidearmGUIContent[RuntimeServices.NormalizeArrayIndex((Array)sidearmGUIContent, i)] = new GUIContent(nullStats.description, nullStats.tooltip);
-		sidearmLabels[RuntimeServices.NormalizeArrayIndex((Array)sidearmLabels, i)] = buildLabel(nullStats);
-		sidearmWeaponStats[RuntimeServices.NormalizeArrayIndex((Array)sidearmWeaponStats, i)] = nullStats;
+		sidearmNames[i] = nullStats.description;
+		sidearmGUIContent[i] = new GUIContent(nullStats.description, nullStats.tooltip);
+		sidearmLabels[i] = buildLabel(nullStats);
+		sidearmWeaponStats[i] = nullStats;
 		selectedSidearm = 0;
 		equippedSidearm = 0;
 		primaries = sortWeapons(GameObject.FindGameObjectsWithTag("Primary"));
-		primaryNames = new string[(((Array)primaries).Length) + 1];
-		primaryGUIContent = new GUIContent[(((Array)primaries).Length) + 1];
-		primaryTextureSelected = new Texture[(((Array)primaries).Length) + 1];
-		primaryLabels = new string[(((Array)primaries).Length) + 1];
-		primaryWeaponStats = new weaponstats[(((Array)primaries).Length) + 1];
-		secondaryGUIContent = new GUIContent[(((Array)primaries).Length) + 1];
-		secondaryTextureSelected = new Texture[(((Array)primaries).Length) + 1];
-		secondaryLabels = new string[(((Array)primaries).Length) + 1];
-		secondaryWeaponStats = new weaponstats[(((Array)primaries).Length) + 1];
+		primaryNames = new string[primaries.Length + 1];
+		primaryGUIContent = new GUIContent[primaries.Length + 1];
+		primaryTextureSelected = new Texture[primaries.Length + 1];
+		primaryLabels = new string[primaries.Length + 1];
+		primaryWeaponStats = new weaponstats[primaries.Length + 1];
+		secondaryGUIContent = new GUIContent[primaries.Length + 1];
+		secondaryTextureSelected = new Texture[primaries.Length + 1];
+		secondaryLabels = new string[primaries.Length + 1];
+		secondaryWeaponStats = new weaponstats[primaries.Length + 1];
 		i = 0;
 		foreach (GameObject w in primaries)
 		{
 			weaponStats = (weaponstats)w.GetComponentInChildren(typeof(weaponstats));
-			primaryNames[RuntimeServices.NormalizeArrayIndex((Array)primaryNames, i)] = weaponStats.description;
-			primaryGUIContent[RuntimeServices.NormalizeArrayIndex((Array)primaryGUIContent, i)] = new GUIContent(weaponStats.description, weaponStats.tooltip);
-			primaryTextureSelected[RuntimeServices.NormalizeArrayIndex((Array)primaryTextureSelected, i)] = weaponStats.iconUnpurchased;
-			primaryLabels[RuntimeServices.NormalizeArrayIndex((Array)primaryLabels, i)] = buildLabel(weaponStats);
-			primaryWeaponStats[RuntimeServices.NormalizeArrayIndex((Array)primaryWeaponStats, i)] = weaponStats;
-			secondaryTextureSelected[RuntimeServices.NormalizeArrayIndex((Array)secondaryTextureSelected, i)] = weaponStats.iconUnpurchased;
-			secondaryGUIContent[RuntimeServices.NormalizeArrayIndex((Array)secondaryGUIContent, i)] = new GUIContent(weaponStats.description, weaponStats.tooltip);
-			secondaryLabels[RuntimeServices.NormalizeArrayIndex((Array)secondaryLabels, i)] = buildLabel(weaponStats);
-			secondaryWeaponStats[RuntimeServices.NormalizeArrayIndex((Array)secondaryWeaponStats, i)] = weaponStats;
+			primaryNames[i] = weaponStats.description;
+			primaryGUIContent[i] = new GUIContent(weaponStats.description, weaponStats.tooltip);
+			primaryTextureSelected[i] = weaponStats.iconUnpurchased;
+			primaryLabels[i] = buildLabel(weaponStats);
+			primaryWeaponStats[i] = weaponStats;
+			secondaryTextureSelected[i] = weaponStats.iconUnpurchased;
+			secondaryGUIContent[i] = new GUIContent(weaponStats.description, weaponStats.tooltip);
+			secondaryLabels[i] = buildLabel(weaponStats);
+			secondaryWeaponStats[i] = weaponStats;
 			i = i + 1;
 		}
-		primaryNames[RuntimeServices.NormalizeArrayIndex((Array)primaryNames, i)] = nullStats.description;
-		primaryGUIContent[RuntimeServices.NormalizeArrayIndex((Array)primaryGUIContent, i)] = new GUIContent(nullStats.description, nullStats.tooltip);
-		primaryLabels[RuntimeServices.NormalizeArrayIndex((Array)primaryLabels, i)] = buildLabel(nullStats);
-		primaryWeaponStats[RuntimeServices.NormalizeArrayIndex((Array)primaryWeaponStats, i)] = nullStats;
-		secondaryGUIContent[RuntimeServices.NormalizeArrayIndex((Array)secondaryGUIContent, i)] = new GUIContent(nullStats.description, nullStats.tooltip);
-		secondaryLabels[RuntimeServices.NormalizeArrayIndex((Array)secondaryLabels, i)] = buildLabel(nullStats);
-		secondaryWeaponStats[RuntimeServices.NormalizeArrayIndex((Array)secondaryWeaponStats, i)] = nullStats;
+		primaryNames[i] = nullStats.description;
+		primaryGUIContent[i] = new GUIContent(nullStats.description, nullStats.tooltip);
+		primaryLabels[i] = buildLabel(nullStats);
+		primaryWeaponStats[i] = nullStats;
+		secondaryGUIContent[i] = new GUIContent(nullStats.description, nullStats.tooltip);
+		secondaryLabels[i] = buildLabel(nullStats);
+		secondaryWeaponStats[i] = nullStats;
 		selectedPrimary = i;
 		equippedPrimary = i;
 		selectedSecondary = i;
 		equippedSecondary = i;
 		specials = sortWeapons(GameObject.FindGameObjectsWithTag("Special"));
-		specialNames = new string[(((Array)specials).Length) + 1];
-		specialGUIContent = new GUIContent[(((Array)specials).Length) + 1];
-		specialLabels = new string[(((Array)specials).Length) + 1];
-		specialWeaponStats = new weaponstats[(((Array)specials).Length) + 1];
+		specialNames = new string[specials.Length + 1];
+		specialGUIContent = new GUIContent[specials.Length + 1];
+		specialLabels = new string[specials.Length + 1];
+		specialWeaponStats = new weaponstats[specials.Length + 1];
 		i = 0;
 		foreach (GameObject w in specials)
 		{
 			weaponStats = (weaponstats)w.GetComponentInChildren(typeof(weaponstats));
-			specialNames[RuntimeServices.NormalizeArrayIndex((Array)specialNames, i)] = weaponStats.description;
-			specialGUIContent[RuntimeServices.NormalizeArrayIndex((Array)specialGUIContent, i)] = new GUIContent(weaponStats.description, weaponStats.tooltip);
-			specialLabels[RuntimeServices.NormalizeArrayIndex((Array)specialLabels, i)] = buildLabel(weaponStats);
-			specialWeaponStats[RuntimeServices.NormalizeArrayIndex((Array)specialWeaponStats, i)] = weaponStats;
+			specialNames[i] = weaponStats.description;
+			specialGUIContent[i] = new GUIContent(weaponStats.description, weaponStats.tooltip);
+			specialLabels[i] = buildLabel(weaponStats);
+			specialWeaponStats[i] = weaponStats;
 			i = i + 1;
 		}
-		specialNames[RuntimeServices.NormalizeArrayIndex((Array)specialNames, i)] = nullStats.description;
-		specialGUIContent[RuntimeServices.NormalizeArrayIndex((Array)specialGUIContent, i)] = new GUIContent(nullStats.description, nullStats.tooltip);
-		specialLabels[RuntimeServices.NormalizeArrayIndex((Array)specialLabels, i)] = buildLabel(nullStats);
-		specialWeaponStats[RuntimeServices.NormalizeArrayIndex((Array)specialWeaponStats, i)] = nullStats;
+		specialNames[i] = nullStats.description;
+		specialGUIContent[i] = new GUIContent(nullStats.description, nullStats.tooltip);
+		specialLabels[i] = buildLabel(nullStats);
+		specialWeaponStats[i] = nullStats;
 		selectedSpecial = i;
 		equippedSpecial = i;
 	}
@@ -291,11 +291,11 @@ public class store : MonoBehaviour
 	public void calculateGUILayout()
 	{
         storeBox = new Rect(Screen.width / 2 - storeWidth / 2, Screen.height / 2 - storeHeight / 2 + 20, storeWidth, storeHeight);
-        sidearmsListBox = new Rect(storeBox.width / 2 - weaponListXCount * weaponListButtonWidth / 2, weaponListYOff, weaponListXCount * weaponListButtonWidth, weaponListButtonHeight * Mathf.Ceil(((Array)sidearms).Length / weaponListXCount));
-        primaryListBox = new Rect(storeBox.width / 2 - weaponListXCount * weaponListButtonWidth / 2, weaponListYOff, weaponListXCount * weaponListButtonWidth, weaponListButtonHeight * Mathf.Ceil(((Array)primaries).Length / weaponListXCount));
-        secondaryListBox = new Rect(storeBox.width / 2 - weaponListXCount * weaponListButtonWidth / 2, weaponListYOff, weaponListXCount * weaponListButtonWidth, weaponListButtonHeight * Mathf.Ceil(((Array)primaries).Length / weaponListXCount));
-        specialListBox = new Rect(storeBox.width / 2 - weaponListXCount * weaponListButtonWidth / 2, weaponListYOff, weaponListXCount * weaponListButtonWidth, weaponListButtonHeight * Mathf.Ceil(((Array)specials).Length / weaponListXCount));
-        weaponListBox = new Rect(storeBox.width / 2 - weaponListXCount * weaponListButtonWidth / 2 - 5, weaponListYOff - 5, weaponListXCount * weaponListButtonWidth + 10, weaponListButtonHeight * Mathf.Ceil(((Array)primaries).Length / weaponListXCount) + weaponListBoxBuffer);
+        sidearmsListBox = new Rect(storeBox.width / 2 - weaponListXCount * weaponListButtonWidth / 2, weaponListYOff, weaponListXCount * weaponListButtonWidth, weaponListButtonHeight * Mathf.Ceil(sidearms.Length / weaponListXCount));
+        primaryListBox = new Rect(storeBox.width / 2 - weaponListXCount * weaponListButtonWidth / 2, weaponListYOff, weaponListXCount * weaponListButtonWidth, weaponListButtonHeight * Mathf.Ceil(primaries.Length / weaponListXCount));
+        secondaryListBox = new Rect(storeBox.width / 2 - weaponListXCount * weaponListButtonWidth / 2, weaponListYOff, weaponListXCount * weaponListButtonWidth, weaponListButtonHeight * Mathf.Ceil(primaries.Length / weaponListXCount));
+        specialListBox = new Rect(storeBox.width / 2 - weaponListXCount * weaponListButtonWidth / 2, weaponListYOff, weaponListXCount * weaponListButtonWidth, weaponListButtonHeight * Mathf.Ceil(specials.Length / weaponListXCount));
+        weaponListBox = new Rect(storeBox.width / 2 - weaponListXCount * weaponListButtonWidth / 2 - 5, weaponListYOff - 5, weaponListXCount * weaponListButtonWidth + 10, weaponListButtonHeight * Mathf.Ceil(primaries.Length / weaponListXCount) + weaponListBoxBuffer);
         slotsBox = new Rect(storeBox.width / 2 - 4 * weaponListButtonWidth / 2, weaponListBox.y + weaponListBox.height, 4 * weaponListButtonWidth, weaponListButtonHeight);
         slotsBackgroundBox = new Rect(storeBox.width / 2 - 4 * weaponListButtonWidth / 2 - 5, weaponListBox.y + weaponListBox.height, 4 * weaponListButtonWidth + 10, weaponListButtonHeight + 5);
         infoBox = new Rect(weaponListBox.x + 10, slotsBackgroundBox.y + slotsBackgroundBox.height + 10, weaponListBox.width / 3.5f, storeBox.height - slotsBackgroundBox.y - slotsBackgroundBox.height - 10);
@@ -305,37 +305,37 @@ public class store : MonoBehaviour
 
 	public void updateSlots()
 	{
-		if (equippedSidearm == ((Array)sidearms).Length)
+		if (equippedSidearm == sidearms.Length)
 		{
 			slots[0] = "Select\n Sidearm";
 		}
 		else
 		{
-			slots[0] = "Sidearm:\n" + sidearmNames[RuntimeServices.NormalizeArrayIndex((Array)sidearmNames, equippedSidearm)];
+			slots[0] = "Sidearm:\n" + sidearmNames[equippedSidearm];
 		}
-		if (equippedPrimary == ((Array)primaries).Length)
+		if (equippedPrimary == primaries.Length)
 		{
 			slots[1] = "Select\n Primary";
 		}
 		else
 		{
-			slots[1] = "Primary:\n" + primaryNames[RuntimeServices.NormalizeArrayIndex((Array)primaryNames, equippedPrimary)];
+			slots[1] = "Primary:\n" + primaryNames[equippedPrimary];
 		}
-		if (equippedSecondary == ((Array)primaries).Length)
+		if (equippedSecondary == primaries.Length)
 		{
 			slots[2] = "Select\n Secondary";
 		}
 		else
 		{
-			slots[2] = "Secondary:\n" + primaryNames[RuntimeServices.NormalizeArrayIndex((Array)primaryNames, equippedSecondary)];
+			slots[2] = "Secondary:\n" + primaryNames[equippedSecondary];
 		}
-		if (equippedSpecial == ((Array)specials).Length)
+		if (equippedSpecial == specials.Length)
 		{
 			slots[3] = "Select \n Special";
 		}
 		else
 		{
-			slots[3] = "Special:\n" + specialWeaponStats[RuntimeServices.NormalizeArrayIndex((Array)specialWeaponStats, equippedSpecial)].description;
+			slots[3] = "Special:\n" + specialWeaponStats[equippedSpecial].description;
 		}
 	}
 
@@ -520,36 +520,36 @@ public class store : MonoBehaviour
 		BroadcastMessage("Lock");
 		Time.timeScale = 1.0f;
 		int i = default(int);
-		for (i = 0; i < ((Array)sidearmWeaponStats).Length; i = i + 1)
+		for (i = 0; i < sidearmWeaponStats.Length; i = i + 1)
 		{
-			if (sidearmWeaponStats[RuntimeServices.NormalizeArrayIndex((Array)sidearmWeaponStats, i)].purchasedInSession)
+			if (sidearmWeaponStats[i].purchasedInSession)
 			{
-				sidearmWeaponStats[RuntimeServices.NormalizeArrayIndex((Array)sidearmWeaponStats, i)].purchased = true;
-				sidearmWeaponStats[RuntimeServices.NormalizeArrayIndex((Array)sidearmWeaponStats, i)].purchasedInSession = false;
+				sidearmWeaponStats[i].purchased = true;
+				sidearmWeaponStats[i].purchasedInSession = false;
 			}
 		}
-		for (i = 0; i < ((Array)primaryWeaponStats).Length; i = i + 1)
+		for (i = 0; i < primaryWeaponStats.Length; i = i + 1)
 		{
-			if (primaryWeaponStats[RuntimeServices.NormalizeArrayIndex((Array)primaryWeaponStats, i)].purchasedInSession)
+			if (primaryWeaponStats[i].purchasedInSession)
 			{
-				primaryWeaponStats[RuntimeServices.NormalizeArrayIndex((Array)primaryWeaponStats, i)].purchased = true;
-				primaryWeaponStats[RuntimeServices.NormalizeArrayIndex((Array)primaryWeaponStats, i)].purchasedInSession = false;
+				primaryWeaponStats[i].purchased = true;
+				primaryWeaponStats[i].purchasedInSession = false;
 			}
 		}
-		for (i = 0; i < ((Array)secondaryWeaponStats).Length; i = i + 1)
+		for (i = 0; i < secondaryWeaponStats.Length; i = i + 1)
 		{
-			if (secondaryWeaponStats[RuntimeServices.NormalizeArrayIndex((Array)secondaryWeaponStats, i)].purchasedInSession)
+			if (secondaryWeaponStats[i].purchasedInSession)
 			{
-				secondaryWeaponStats[RuntimeServices.NormalizeArrayIndex((Array)secondaryWeaponStats, i)].purchased = true;
-				secondaryWeaponStats[RuntimeServices.NormalizeArrayIndex((Array)secondaryWeaponStats, i)].purchasedInSession = false;
+				secondaryWeaponStats[i].purchased = true;
+				secondaryWeaponStats[i].purchasedInSession = false;
 			}
 		}
-		for (i = 0; i < ((Array)specialWeaponStats).Length; i = i + 1)
+		for (i = 0; i < specialWeaponStats.Length; i = i + 1)
 		{
-			if (specialWeaponStats[RuntimeServices.NormalizeArrayIndex((Array)specialWeaponStats, i)].purchasedInSession)
+			if (specialWeaponStats[i].purchasedInSession)
 			{
-				specialWeaponStats[RuntimeServices.NormalizeArrayIndex((Array)specialWeaponStats, i)].purchased = true;
-				specialWeaponStats[RuntimeServices.NormalizeArrayIndex((Array)specialWeaponStats, i)].purchasedInSession = false;
+				specialWeaponStats[i].purchased = true;
+				specialWeaponStats[i].purchasedInSession = false;
 			}
 		}
 		storeActive = false;
@@ -578,37 +578,37 @@ public class store : MonoBehaviour
 	{
 		GameObject s = GameObject.FindWithTag("MainCamera");
 		object playerWeapon = s.GetComponent(typeof(playerweapons));
-        if (equippedSidearm == ((Array)sidearms).Length)
+        if (equippedSidearm == sidearms.Length)
 		{
 			UnityRuntimeServices.Invoke(playerWeapon, "setWeapon", new object[] { nullWeapon, 0 }, typeof(MonoBehaviour));
 		}
 		else
 		{
-			UnityRuntimeServices.Invoke(playerWeapon, "setWeapon", new object[] { sidearms[RuntimeServices.NormalizeArrayIndex((Array)sidearms, equippedSidearm)], 0 }, typeof(MonoBehaviour));
+			UnityRuntimeServices.Invoke(playerWeapon, "setWeapon", new object[] { sidearms[equippedSidearm], 0 }, typeof(MonoBehaviour));
 		}
-		if (equippedPrimary == ((Array)primaries).Length)
+		if (equippedPrimary == primaries.Length)
 		{
 			UnityRuntimeServices.Invoke(playerWeapon, "setWeapon", new object[] { nullWeapon, 1 }, typeof(MonoBehaviour));
 		}
 		else
 		{
-			UnityRuntimeServices.Invoke(playerWeapon, "setWeapon", new object[] { primaries[RuntimeServices.NormalizeArrayIndex((Array)primaries, equippedPrimary)], 1 }, typeof(MonoBehaviour));
+			UnityRuntimeServices.Invoke(playerWeapon, "setWeapon", new object[] { primaries[equippedPrimary], 1 }, typeof(MonoBehaviour));
 		}
-		if (equippedSecondary == ((Array)primaries).Length)
+		if (equippedSecondary == primaries.Length)
 		{
 			UnityRuntimeServices.Invoke(playerWeapon, "setWeapon", new object[] { nullWeapon, 2 }, typeof(MonoBehaviour));
 		}
 		else
 		{
-			UnityRuntimeServices.Invoke(playerWeapon, "setWeapon", new object[] { primaries[RuntimeServices.NormalizeArrayIndex((Array)primaries, equippedSecondary)], 2 }, typeof(MonoBehaviour));
+			UnityRuntimeServices.Invoke(playerWeapon, "setWeapon", new object[] { primaries[equippedSecondary], 2 }, typeof(MonoBehaviour));
 		}
-		if (equippedSpecial == ((Array)specials).Length)
+		if (equippedSpecial == specials.Length)
 		{
 			UnityRuntimeServices.Invoke(playerWeapon, "setWeapon", new object[] { nullWeapon, 3 }, typeof(MonoBehaviour));
 		}
 		else
 		{
-			UnityRuntimeServices.Invoke(playerWeapon, "setWeapon", new object[] { specials[RuntimeServices.NormalizeArrayIndex((Array)specials, equippedSpecial)], 3 }, typeof(MonoBehaviour));
+			UnityRuntimeServices.Invoke(playerWeapon, "setWeapon", new object[] { specials[equippedSpecial], 3 }, typeof(MonoBehaviour));
 		}
 	}
 
@@ -654,21 +654,21 @@ public class store : MonoBehaviour
 			UnityRuntimeServices.Invoke(c.Key, "SendMessage", new object[] { "updateClips", c.Value }, typeof(MonoBehaviour));
 		}
 		int i = default(int);
-		for (i = 0; i < ((Array)sidearmWeaponStats).Length; i = i + 1)
+		for (i = 0; i < sidearmWeaponStats.Length; i = i + 1)
 		{
-			sidearmWeaponStats[RuntimeServices.NormalizeArrayIndex((Array)sidearmWeaponStats, i)].purchasedInSession = false;
+			sidearmWeaponStats[i].purchasedInSession = false;
 		}
-		for (i = 0; i < ((Array)primaryWeaponStats).Length; i = i + 1)
+		for (i = 0; i < primaryWeaponStats.Length; i = i + 1)
 		{
-			primaryWeaponStats[RuntimeServices.NormalizeArrayIndex((Array)primaryWeaponStats, i)].purchasedInSession = false;
+			primaryWeaponStats[i].purchasedInSession = false;
 		}
-		for (i = 0; i < ((Array)secondaryWeaponStats).Length; i = i + 1)
+		for (i = 0; i < secondaryWeaponStats.Length; i = i + 1)
 		{
-			secondaryWeaponStats[RuntimeServices.NormalizeArrayIndex((Array)secondaryWeaponStats, i)].purchasedInSession = false;
+			secondaryWeaponStats[i].purchasedInSession = false;
 		}
-		for (i = 0; i < ((Array)specialWeaponStats).Length; i = i + 1)
+		for (i = 0; i < specialWeaponStats.Length; i = i + 1)
 		{
-			specialWeaponStats[RuntimeServices.NormalizeArrayIndex((Array)specialWeaponStats, i)].purchasedInSession = false;
+			specialWeaponStats[i].purchasedInSession = false;
 		}
 	}
 
@@ -681,33 +681,33 @@ public class store : MonoBehaviour
 	{
 		if (selectedSlot == 0)
 		{
-			infoString = sidearmLabels[RuntimeServices.NormalizeArrayIndex((Array)sidearmLabels, selectedSidearm)];
-			gunName = sidearmNames[RuntimeServices.NormalizeArrayIndex((Array)sidearmNames, selectedSidearm)];
-			gunCost = sidearmWeaponStats[RuntimeServices.NormalizeArrayIndex((Array)sidearmWeaponStats, selectedSidearm)].cost;
+			infoString = sidearmLabels[selectedSidearm];
+			gunName = sidearmNames[selectedSidearm];
+			gunCost = sidearmWeaponStats[selectedSidearm].cost;
 		}
 		else
 		{
 			if (selectedSlot == 1)
 			{
-				infoString = primaryLabels[RuntimeServices.NormalizeArrayIndex((Array)primaryLabels, selectedPrimary)];
-				gunName = primaryNames[RuntimeServices.NormalizeArrayIndex((Array)primaryNames, selectedPrimary)];
-				gunCost = primaryWeaponStats[RuntimeServices.NormalizeArrayIndex((Array)primaryWeaponStats, selectedPrimary)].cost;
+				infoString = primaryLabels[selectedPrimary];
+				gunName = primaryNames[selectedPrimary];
+				gunCost = primaryWeaponStats[selectedPrimary].cost;
 			}
 			else
 			{
 				if (selectedSlot == 2)
 				{
-					infoString = secondaryLabels[RuntimeServices.NormalizeArrayIndex((Array)secondaryLabels, selectedSecondary)];
-					gunName = primaryNames[RuntimeServices.NormalizeArrayIndex((Array)primaryNames, selectedSecondary)];
-					gunCost = primaryWeaponStats[RuntimeServices.NormalizeArrayIndex((Array)primaryWeaponStats, selectedSecondary)].cost;
+					infoString = secondaryLabels[selectedSecondary];
+					gunName = primaryNames[selectedSecondary];
+					gunCost = primaryWeaponStats[selectedSecondary].cost;
 				}
 				else
 				{
 					if (selectedSlot == 3)
 					{
-						infoString = specialLabels[RuntimeServices.NormalizeArrayIndex((Array)specialLabels, selectedSpecial)];
-						gunName = specialNames[RuntimeServices.NormalizeArrayIndex((Array)specialNames, selectedSpecial)];
-						gunCost = specialWeaponStats[RuntimeServices.NormalizeArrayIndex((Array)specialWeaponStats, selectedSpecial)].cost;
+						infoString = specialLabels[selectedSpecial];
+						gunName = specialNames[selectedSpecial];
+						gunCost = specialWeaponStats[selectedSpecial].cost;
 					}
 				}
 			}
@@ -719,25 +719,25 @@ public class store : MonoBehaviour
 		weaponstats stats = default(weaponstats);
 		if (selectedSlot == 0)
 		{
-			stats = sidearmWeaponStats[RuntimeServices.NormalizeArrayIndex((Array)sidearmWeaponStats, selectedSidearm)];
+			stats = sidearmWeaponStats[selectedSidearm];
 		}
 		else
 		{
 			if (selectedSlot == 1)
 			{
-				stats = primaryWeaponStats[RuntimeServices.NormalizeArrayIndex((Array)primaryWeaponStats, selectedPrimary)];
+				stats = primaryWeaponStats[selectedPrimary];
 			}
 			else
 			{
 				if (selectedSlot == 2)
 				{
-					stats = primaryWeaponStats[RuntimeServices.NormalizeArrayIndex((Array)primaryWeaponStats, selectedSecondary)];
+					stats = primaryWeaponStats[selectedSecondary];
 				}
 				else
 				{
 					if (selectedSlot == 3)
 					{
-						stats = specialWeaponStats[RuntimeServices.NormalizeArrayIndex((Array)specialWeaponStats, selectedSpecial)];
+						stats = specialWeaponStats[selectedSpecial];
 					}
 				}
 			}
@@ -779,25 +779,25 @@ public class store : MonoBehaviour
 	{
 		if (selectedSlot == 0)
 		{
-			equippedSidearm = ((Array)sidearms).Length;
+			equippedSidearm = sidearms.Length;
 		}
 		else
 		{
 			if (selectedSlot == 1)
 			{
-				equippedPrimary = ((Array)primaries).Length;
+				equippedPrimary = primaries.Length;
 			}
 			else
 			{
 				if (selectedSlot == 2)
 				{
-					equippedSecondary = ((Array)primaries).Length;
+					equippedSecondary = primaries.Length;
 				}
 				else
 				{
 					if (selectedSlot == 3)
 					{
-						equippedSpecial = ((Array)specials).Length;
+						equippedSpecial = specials.Length;
 					}
 				}
 			}
@@ -824,19 +824,19 @@ public class store : MonoBehaviour
 
 	public GameObject[] sortWeapons(GameObject[] w)
 	{
-		GameObject[] sortedWeapons = new GameObject[((Array)w).Length];
-		int[] indexes = new int[((Array)w).Length];
-		int[] weights = new int[((Array)w).Length];
+		GameObject[] sortedWeapons = new GameObject[w.Length];
+		int[] indexes = new int[w.Length];
+		int[] weights = new int[w.Length];
 		int i = 0;
-		for (i = 0; i < ((Array)indexes).Length; i = i + 1)
+		for (i = 0; i < indexes.Length; i = i + 1)
 		{
-			indexes[RuntimeServices.NormalizeArrayIndex((Array)indexes, i)] = i;
-			weights[RuntimeServices.NormalizeArrayIndex((Array)weights, i)] = RuntimeServices.UnboxInt32(RuntimeServices.GetProperty(w[RuntimeServices.NormalizeArrayIndex((Array)w, i)].GetComponentInChildren(typeof(weaponstats)), "cost"));
+			indexes[i] = i;
+			weights[i] = RuntimeServices.UnboxInt32(RuntimeServices.GetProperty(w[i].GetComponentInChildren(typeof(weaponstats)), "cost"));
 		}
 		Array.Sort(weights, indexes);
-		for (i = 0; i < ((Array)weights).Length; i = i + 1)
+		for (i = 0; i < weights.Length; i = i + 1)
 		{
-			sortedWeapons[RuntimeServices.NormalizeArrayIndex((Array)sortedWeapons, i)] = w[RuntimeServices.NormalizeArrayIndex((Array)w, indexes[RuntimeServices.NormalizeArrayIndex((Array)indexes, i)])];
+			sortedWeapons[i] = w[indexes[i]];
 		}
 		return sortedWeapons;
 	}

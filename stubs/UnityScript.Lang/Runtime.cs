@@ -12,8 +12,6 @@ namespace Boo.Lang.Runtime
         public static object Coerce(object value, Type toType) =>
             value == null || toType.IsInstanceOfType(value) ? value : Convert.ChangeType(value, toType);
 
-        public static int NormalizeArrayIndex(Array array, int index) => index < 0 ? index + array.Length : index;
-
         // A public property or field of that name.
         public static object GetProperty(object target, string name)
         {
