@@ -84,16 +84,16 @@ public class launcherscript : MonoBehaviour
 	
 	public virtual void Start()
 	{
-		hitParticles = (ParticleEmitter)(((Component)this).GetComponentInChildren(typeof(ParticleEmitter)));
+		hitParticles = (ParticleEmitter)GetComponentInChildren(typeof(ParticleEmitter));
 		shotSpread = standardSpread;
 		gunActive = false;
-		if ((bool)(Object)hitParticles)
+		if (hitParticles)
 		{
 			hitParticles.emit = false;
 		}
 		bulletsLeft = bulletsPerClip;
-		((Component)this).SendMessage("updateAmmo", (object)bulletsLeft);
-		((Component)this).SendMessage("updateClips", (object)clips);
+		SendMessage("updateAmmo", bulletsLeft);
+		SendMessage("updateClips", clips);
 	}
 	
 	public virtual void LateUpdate()
@@ -102,35 +102,35 @@ public class launcherscript : MonoBehaviour
 		{
 			if (!playerweapons.autoFire && autoFire)
 			{
-				((Component)this).SendMessageUpwards("FullAuto");
+				SendMessageUpwards("FullAuto");
 			}
 			if (playerweapons.autoFire && !autoFire)
 			{
-				((Component)this).SendMessageUpwards("SemiAuto");
+				SendMessageUpwards("SemiAuto");
 			}
 		}
-		if ((bool)(Object)muzzleFlash)
+		if (muzzleFlash)
 		{
 			if (m_LastFrameShot == Time.frameCount)
 			{
-				((Component)muzzleFlash).transform.localRotation = Quaternion.AngleAxis(Random.value * 360, Vector3.forward);
+				muzzleFlash.transform.localRotation = Quaternion.AngleAxis(Random.value * 360, Vector3.forward);
 				muzzleFlash.enabled = true;
-				if ((bool)(Object)((Component)this).audio)
+				if (audio)
 				{
-					if (!((Component)this).audio.isPlaying)
+					if (!audio.isPlaying)
 					{
-						((Component)this).audio.Play();
+						audio.Play();
 					}
-					((Component)this).audio.loop = true;
+					audio.loop = true;
 				}
 			}
 			else
 			{
 				muzzleFlash.enabled = false;
-				((Behaviour)this).enabled = false;
-				if ((bool)(Object)((Component)this).audio)
+				enabled = false;
+				if (audio)
 				{
-					((Component)this).audio.loop = false;
+					audio.loop = false;
 				}
 			}
 		}
@@ -138,7 +138,7 @@ public class launcherscript : MonoBehaviour
 	
 	public virtual void Fire()
 	{
-		if (decoyLauncher && (Object)GameObject.FindWithTag("Decoy") != (Object)null)
+		if (decoyLauncher && GameObject.FindWithTag("Decoy") != null)
 		{
 			return;
 		}
@@ -154,18 +154,18 @@ public class launcherscript : MonoBehaviour
 		{
 			return;
 		}
-		((Component)this).animation.Rewind();
-		((Component)this).animation.Play("Fire");
+		animation.Rewind();
+		animation.Play("Fire");
 		if (animateChildren)
 		{
-			((Component)this).BroadcastMessage("FireAnim");
+			BroadcastMessage("FireAnim");
 		}
 		FireShot();
 		checked
 		{
 			bulletsLeft--;
 		}
-		((Component)this).SendMessage("updateAmmo", (object)bulletsLeft);
+		SendMessage("updateAmmo", bulletsLeft);
 		nextFireTime = Time.time + fireRate;
 		if (bulletsLeft == 0)
 		{
@@ -191,11 +191,11 @@ public class launcherscript : MonoBehaviour
 	public virtual void FireOneShot()
 	{
 		Rigidbody rigidbody;
-		rigidbody = (Rigidbody)(Object.Instantiate(projectile, ((Component)this).transform.position, ((Component)this).transform.rotation));
+		rigidbody = (Rigidbody)Object.Instantiate(projectile, transform.position, transform.rotation);
 		rigidbody.velocity = SprayDirection() * initialSpeed;
-		Physics.IgnoreCollision((Collider)(RuntimeServices.Coerce(((Component)rigidbody).collider, typeof(Collider))), (Collider)(RuntimeServices.Coerce(((Component)((Component)this).transform.root).collider, typeof(Collider))));
+		Physics.IgnoreCollision(rigidbody.collider, transform.root.collider);
 		m_LastFrameShot = Time.frameCount;
-		((Behaviour)this).enabled = true;
+		enabled = true;
 	}
 	
 	public virtual Vector3 SprayDirection()
@@ -205,7 +205,7 @@ public class launcherscript : MonoBehaviour
 		float z = 1f;
 		x = ((1 - 2 * Random.value) * shotSpread);
 		y = ((1 - 2 * Random.value) * shotSpread);
-		return ((Component)this).transform.TransformDirection(new Vector3(x, y, z));
+		return transform.TransformDirection(new Vector3(x, y, z));
 	}
 	
 	public virtual IEnumerator Reload()
@@ -213,11 +213,11 @@ public class launcherscript : MonoBehaviour
 		if (bulletsLeft < bulletsPerClip && clips > 0 && gunActive)
 		{
 			yield return new WaitForSeconds(waitforReload);
-			((Component)this).animation.Rewind();
-			((Component)this).animation.Play("Reload");
+			animation.Rewind();
+			animation.Play("Reload");
 			if (animateChildren)
 			{
-				((Component)this).BroadcastMessage("ReloadAnim");
+				BroadcastMessage("ReloadAnim");
 			}
 			shotSpread = standardSpread;
 			yield return new WaitForSeconds(reloadTime);
@@ -233,8 +233,8 @@ public class launcherscript : MonoBehaviour
 				bulletsLeft = bulletsPerClip;
 			}
 		}
-		((Component)this).SendMessage("updateAmmo", (object)bulletsLeft);
-		((Component)this).SendMessage("updateClips", (object)clips);
+		SendMessage("updateAmmo", bulletsLeft);
+		SendMessage("updateClips", clips);
 	}
 	
 	public virtual int GetBulletsLeft()
@@ -248,15 +248,15 @@ public class launcherscript : MonoBehaviour
 		object renderers;
 		Renderer renderer;
 		IEnumerator enumerator;
-		renderers = ((Component)this).GetComponentsInChildren(typeof(Renderer));
+		renderers = GetComponentsInChildren(typeof(Renderer));
 		enumerator = UnityRuntimeServices.GetEnumerator(renderers);
 		while (enumerator.MoveNext())
 		{
-			renderer = (Renderer)(RuntimeServices.Coerce(enumerator.Current, typeof(Renderer)));
-			if (((Object)renderer).name != "muzzle_flash")
+			renderer = (Renderer)enumerator.Current;
+			if (renderer.name != "muzzle_flash")
 			{
 				renderer.enabled = true;
-				UnityRuntimeServices.Update(enumerator, (object)renderer);
+				UnityRuntimeServices.Update(enumerator, renderer);
 			}
 		}
 	}
@@ -267,13 +267,13 @@ public class launcherscript : MonoBehaviour
 		object renderers;
 		Renderer renderer;
 		IEnumerator enumerator;
-		renderers = ((Component)this).GetComponentsInChildren(typeof(Renderer));
+		renderers = GetComponentsInChildren(typeof(Renderer));
 		enumerator = UnityRuntimeServices.GetEnumerator(renderers);
 		while (enumerator.MoveNext())
 		{
-			renderer = (Renderer)(RuntimeServices.Coerce(enumerator.Current, typeof(Renderer)));
+			renderer = (Renderer)enumerator.Current;
 			renderer.enabled = false;
-			UnityRuntimeServices.Update(enumerator, (object)renderer);
+			UnityRuntimeServices.Update(enumerator, renderer);
 		}
 	}
 	
