@@ -36,21 +36,21 @@ public class lockcursor : MonoBehaviour
 			{
 				for (int i = 0; i < list.Length; i++)
 				{
-					((GameObject)list[i]).SendMessage("DidPause", (object)pause, SendMessageOptions.DontRequireReceiver);
+					((GameObject)list[i]).SendMessage("DidPause", pause, SendMessageOptions.DontRequireReceiver);
 				}
 			}
-			((Component)this).transform.position = Vector3.zero;
+			transform.position = Vector3.zero;
 			if (pause)
 			{
 				Time.timeScale = 0f;
-				((Component)this).transform.position = new Vector3(0.5f, 0.5f, 0f);
-				((Component)this).guiText.anchor = TextAnchor.MiddleCenter;
+				transform.position = new Vector3(0.5f, 0.5f, 0f);
+				guiText.anchor = TextAnchor.MiddleCenter;
 				player.BroadcastMessage("Freeze");
 			}
 			else
 			{
-				((Component)this).guiText.anchor = TextAnchor.UpperCenter;
-				((Component)this).transform.position = new Vector3(0.5f, 0.1f, 0f);
+				guiText.anchor = TextAnchor.UpperCenter;
+				transform.position = new Vector3(0.5f, 0.1f, 0f);
 				Time.timeScale = 1f;
 				player.BroadcastMessage("UnFreeze");
 			}
@@ -63,11 +63,11 @@ public class lockcursor : MonoBehaviour
 		{
 			if (pause)
 			{
-				((Behaviour)((Component)this).guiText).enabled = false;
+				guiText.enabled = false;
 			}
 			else
 			{
-				((Behaviour)((Component)this).guiText).enabled = false;
+				guiText.enabled = false;
 			}
 		}
 	}
@@ -98,11 +98,11 @@ public class lockcursor : MonoBehaviour
 		}
 		if (!(guicontroller.state == GUIStates.store))
 		{
-			((Behaviour)((Component)this).guiText).enabled = true;
+			guiText.enabled = true;
 		}
 		else
 		{
-			((Behaviour)((Component)this).guiText).enabled = false;
+			guiText.enabled = false;
 		}
 	}
 	

@@ -20,8 +20,8 @@ public class playerweapons : MonoBehaviour
 	public virtual void Start()
 	{
 		this.SelectWeapon(0);
-		crosshairPos.x = (float)(checked(Screen.width / 2 - 22));
-		crosshairPos.y = (float)(checked(Screen.height / 2 - 22));
+		crosshairPos.x = checked(Screen.width / 2 - 22);
+		crosshairPos.y = checked(Screen.height / 2 - 22);
 		crosshair = true;
 	}
 	
@@ -29,15 +29,15 @@ public class playerweapons : MonoBehaviour
 	{
 		if (!Input.GetButton("Fire1"))
 		{
-			((Component)this).BroadcastMessage("Cooldown");
+			BroadcastMessage("Cooldown");
 		}
 		if (Input.GetButton("Fire1") && autoFire)
 		{
-			((Component)this).BroadcastMessage("Fire");
+			BroadcastMessage("Fire");
 		}
 		else if (Input.GetButtonDown("Fire1"))
 		{
-			((Component)this).BroadcastMessage("Fire");
+			BroadcastMessage("Fire");
 		}
 		if (Input.GetKeyDown("1") && !RuntimeServices.ToBool(RuntimeServices.GetProperty(weapons[0].gameObject.GetComponent("weaponlocking"), "isLocked")))
 		{
@@ -61,7 +61,7 @@ public class playerweapons : MonoBehaviour
 		}
 		if (Input.GetButtonDown("Reload"))
 		{
-			((Component)this).BroadcastMessage("Reload");
+			BroadcastMessage("Reload");
 		}
 	}
 	
@@ -94,8 +94,8 @@ public class playerweapons : MonoBehaviour
 		{
 			GUI.DrawTexture(crosshairPos, crosshairText);
 		}
-		crosshairPos.x = (float)(checked(Screen.width / 2 - 22));
-		crosshairPos.y = (float)(checked(Screen.height / 2 - 22));
+		crosshairPos.x = checked(Screen.width / 2 - 22);
+		crosshairPos.y = checked(Screen.height / 2 - 22);
 	}
 	
 	public virtual void aiming()
