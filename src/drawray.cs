@@ -11,7 +11,7 @@ public class drawray : UnityEngine.MonoBehaviour
     {
         UnityEngine.Gizmos.color = UnityEngine.Color.red;
         UnityEngine.Vector3 lineCast;
-        lineCast = (((UnityEngine.Vector3)(this.transform.TransformDirection(UnityEngine.Vector3.forward))) * ((float)50000));
+        lineCast = this.transform.TransformDirection(UnityEngine.Vector3.forward) * 50000;
         UnityEngine.Gizmos.DrawRay(this.transform.position, lineCast);
     }
 

@@ -31,12 +31,12 @@ public class explosion : UnityEngine.MonoBehaviour
         colliders = UnityEngine.Physics.OverlapSphere(explosionPosition, this.explosionRadius);
         foreach (UnityEngine.Collider hit in colliders)
         {
-            if (((bool)(UnityEngine.Object)hit.rigidbody))
+            if (hit.rigidbody)
             {
                 hit.rigidbody.AddExplosionForce(this.explosionPower, explosionPosition, this.explosionRadius, 3f);
             }
         }
-        if ((bool)(UnityEngine.Object)this.particleEmitter)
+        if (this.particleEmitter)
         {
             this.particleEmitter.emit = true;
             yield return new UnityEngine.WaitForSeconds(0.5f);

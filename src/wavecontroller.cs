@@ -53,9 +53,9 @@ public class wavecontroller : UnityEngine.MonoBehaviour
         int nextWave = (this.curWave + 1);
         this.waveActive = false;
         this.waveAdd = false;
-        yield return new UnityEngine.WaitForSeconds(((float)this.displayTime));
+        yield return new UnityEngine.WaitForSeconds(this.displayTime);
         this.waveDisplay = ("Starting Wave " + nextWave + "!");
-        yield return new UnityEngine.WaitForSeconds(((float)this.displayTime));
+        yield return new UnityEngine.WaitForSeconds(this.displayTime);
         for (int countdown = this.waveInterval; countdown > 0; countdown = (countdown - 1))
         {
             this.waveDisplay = (countdown + "...");
@@ -65,9 +65,9 @@ public class wavecontroller : UnityEngine.MonoBehaviour
         yield return new UnityEngine.WaitForSeconds(1);
         wavecontroller.inWave = true;
         this.SendMessage("changeEndTime");
-        for (int i = 0; (i < UnityScript.Lang.Extensions.get_length(this.spawners)); i = (i + 1))
+        for (int i = 0; (i < this.spawners.Length); i = (i + 1))
         {
-            UnityScript.Lang.UnityRuntimeServices.Invoke(((object)this.spawners[i].GetComponent("wavespawn")), "startWave", new object[] {w}, typeof(UnityEngine.MonoBehaviour));
+            UnityScript.Lang.UnityRuntimeServices.Invoke(this.spawners[i].GetComponent("wavespawn"), "startWave", new object[] {w}, typeof(UnityEngine.MonoBehaviour));
         }
         this.waveAdd = true;
         this.waveActive = true;
@@ -83,13 +83,13 @@ public class wavecontroller : UnityEngine.MonoBehaviour
         {
             if (this.waveActive)
             {
-                UnityEngine.GUI.Label(new UnityEngine.Rect(((float)((UnityEngine.Screen.width / 2) - 50)), 10, 100, 20), ("Wave " + this.curWave), this.gStyle);
+                UnityEngine.GUI.Label(new UnityEngine.Rect((UnityEngine.Screen.width / 2) - 50, 10, 100, 20), ("Wave " + this.curWave), this.gStyle);
             }
             else
             {
                 if ((this.waveDisplay != string.Empty))
                 {
-                    UnityEngine.GUI.Label(new UnityEngine.Rect(((float)((UnityEngine.Screen.width / 2) - 250)), ((float)((UnityEngine.Screen.height / 2) - 20)), 500, 40), this.waveDisplay, this.gStyleBig);
+                    UnityEngine.GUI.Label(new UnityEngine.Rect((UnityEngine.Screen.width / 2) - 250, (UnityEngine.Screen.height / 2) - 20, 500, 40), this.waveDisplay, this.gStyleBig);
                 }
             }
         }

@@ -35,7 +35,7 @@ public class wavespawn : UnityEngine.MonoBehaviour
         {
             UnityEngine.Object.Instantiate(this.spawnCharacter, this.transform.position, this.transform.rotation);
             this.spawned = (this.spawned + 1);
-            yield return new UnityEngine.WaitForSeconds(((float)this.spawnInterval));
+            yield return new UnityEngine.WaitForSeconds(this.spawnInterval);
         }
         wavespawn.activeSpawners = (wavespawn.activeSpawners - 1);
         this.spawned = 0;

@@ -86,9 +86,4 @@ namespace UnityScript.Lang
                     .All(ok => ok);
         }
     }
-
-    public static class Extensions
-    {
-        public static int get_length(Array a) => a.Length;
-    }
 }
