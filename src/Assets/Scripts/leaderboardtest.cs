@@ -51,7 +51,7 @@ public class leaderboardtest : MonoBehaviour
 		user = new string[10];
 		score = new string[10];
 		showInput = false;
-		highScorePosition = new Rect((float)(checked(Screen.width / 2 - 250)), (float)(0), (float)(500), (float)(330));
+		highScorePosition = new Rect(checked(Screen.width / 2 - 250), 0, 500, 330);
 	}
 	
 	public virtual void setRange(int sr)
@@ -102,34 +102,34 @@ public class leaderboardtest : MonoBehaviour
 				guicontroller.state = GUIStates.store;
 				if (showRank)
 				{
-					GUI.Box(new Rect((float)(140), (float)(145), (float)(220), (float)(185)), rangeLabel + "High Scores");
+					GUI.Box(new Rect(140, 145, 220, 185), rangeLabel + "High Scores");
 				}
 				else
 				{
-					GUI.Box(new Rect((float)(140), (float)(145), (float)(220), (float)(160)), rangeLabel + "High Scores");
+					GUI.Box(new Rect(140, 145, 220, 160), rangeLabel + "High Scores");
 				}
-				GUI.Label(new Rect((float)(150), (float)(160), (float)(300), (float)(100)), "Rank\t\tUsername\t\t\t\tScore");
-				GUI.Label(new Rect((float)(150), (float)(170), (float)(300), (float)(100)), "1   \t\t" + user[0]);
-				GUI.Label(new Rect((float)(150), (float)(170), (float)(300), (float)(100)), "    \t\t        \t\t\t\t\t\t\t" + score[0]);
-				GUI.Label(new Rect((float)(150), (float)(180), (float)(300), (float)(100)), "2   \t\t" + user[1]);
-				GUI.Label(new Rect((float)(150), (float)(180), (float)(300), (float)(100)), "    \t\t        \t\t\t\t\t\t\t" + score[1]);
-				GUI.Label(new Rect((float)(150), (float)(190), (float)(300), (float)(100)), "3   \t\t" + user[2]);
-				GUI.Label(new Rect((float)(150), (float)(190), (float)(300), (float)(100)), "    \t\t        \t\t\t\t\t\t\t" + score[2]);
-				GUI.Label(new Rect((float)(150), (float)(200), (float)(300), (float)(100)), "4   \t\t" + user[3]);
-				GUI.Label(new Rect((float)(150), (float)(200), (float)(300), (float)(100)), "    \t\t        \t\t\t\t\t\t\t" + score[3]);
-				GUI.Label(new Rect((float)(150), (float)(210), (float)(300), (float)(100)), "5   \t\t" + user[4]);
-				GUI.Label(new Rect((float)(150), (float)(210), (float)(300), (float)(100)), "    \t\t        \t\t\t\t\t\t\t" + score[4]);
-				GUI.Label(new Rect((float)(150), (float)(220), (float)(300), (float)(100)), "6   \t\t" + user[5]);
-				GUI.Label(new Rect((float)(150), (float)(220), (float)(300), (float)(100)), "    \t\t        \t\t\t\t\t\t\t" + score[5]);
-				GUI.Label(new Rect((float)(150), (float)(230), (float)(300), (float)(100)), "7   \t\t" + user[6]);
-				GUI.Label(new Rect((float)(150), (float)(230), (float)(300), (float)(100)), "    \t\t        \t\t\t\t\t\t\t" + score[6]);
-				GUI.Label(new Rect((float)(150), (float)(240), (float)(300), (float)(100)), "8   \t\t" + user[7]);
-				GUI.Label(new Rect((float)(150), (float)(240), (float)(300), (float)(100)), "    \t\t        \t\t\t\t\t\t\t" + score[7]);
-				GUI.Label(new Rect((float)(150), (float)(250), (float)(300), (float)(100)), "9   \t\t" + user[8]);
-				GUI.Label(new Rect((float)(150), (float)(250), (float)(300), (float)(100)), "    \t\t        \t\t\t\t\t\t\t" + score[8]);
-				GUI.Label(new Rect((float)(150), (float)(260), (float)(300), (float)(100)), "10   \t\t" + user[9]);
-				GUI.Label(new Rect((float)(150), (float)(260), (float)(300), (float)(100)), "    \t\t        \t\t\t\t\t\t\t" + score[9]);
-				srn = GUI.SelectionGrid(new Rect((float)(145), (float)(280), (float)(210), (float)(20)), srn, rangeTexts, 3);
+				GUI.Label(new Rect(150, 160, 300, 100), "Rank\t\tUsername\t\t\t\tScore");
+				GUI.Label(new Rect(150, 170, 300, 100), "1   \t\t" + user[0]);
+				GUI.Label(new Rect(150, 170, 300, 100), "    \t\t        \t\t\t\t\t\t\t" + score[0]);
+				GUI.Label(new Rect(150, 180, 300, 100), "2   \t\t" + user[1]);
+				GUI.Label(new Rect(150, 180, 300, 100), "    \t\t        \t\t\t\t\t\t\t" + score[1]);
+				GUI.Label(new Rect(150, 190, 300, 100), "3   \t\t" + user[2]);
+				GUI.Label(new Rect(150, 190, 300, 100), "    \t\t        \t\t\t\t\t\t\t" + score[2]);
+				GUI.Label(new Rect(150, 200, 300, 100), "4   \t\t" + user[3]);
+				GUI.Label(new Rect(150, 200, 300, 100), "    \t\t        \t\t\t\t\t\t\t" + score[3]);
+				GUI.Label(new Rect(150, 210, 300, 100), "5   \t\t" + user[4]);
+				GUI.Label(new Rect(150, 210, 300, 100), "    \t\t        \t\t\t\t\t\t\t" + score[4]);
+				GUI.Label(new Rect(150, 220, 300, 100), "6   \t\t" + user[5]);
+				GUI.Label(new Rect(150, 220, 300, 100), "    \t\t        \t\t\t\t\t\t\t" + score[5]);
+				GUI.Label(new Rect(150, 230, 300, 100), "7   \t\t" + user[6]);
+				GUI.Label(new Rect(150, 230, 300, 100), "    \t\t        \t\t\t\t\t\t\t" + score[6]);
+				GUI.Label(new Rect(150, 240, 300, 100), "8   \t\t" + user[7]);
+				GUI.Label(new Rect(150, 240, 300, 100), "    \t\t        \t\t\t\t\t\t\t" + score[7]);
+				GUI.Label(new Rect(150, 250, 300, 100), "9   \t\t" + user[8]);
+				GUI.Label(new Rect(150, 250, 300, 100), "    \t\t        \t\t\t\t\t\t\t" + score[8]);
+				GUI.Label(new Rect(150, 260, 300, 100), "10   \t\t" + user[9]);
+				GUI.Label(new Rect(150, 260, 300, 100), "    \t\t        \t\t\t\t\t\t\t" + score[9]);
+				srn = GUI.SelectionGrid(new Rect(145, 280, 210, 20), srn, rangeTexts, 3);
 				if (sr != srn)
 				{
 					sr = srn;
@@ -137,7 +137,7 @@ public class leaderboardtest : MonoBehaviour
 				}
 				if (showRank)
 				{
-					GUI.Label(new Rect((float)(190), (float)(305), (float)(300), (float)(20)), "You are ranked # " + rank);
+					GUI.Label(new Rect(190, 305, 300, 20), "You are ranked # " + rank);
 				}
 				GUI.EndGroup();
 			}
