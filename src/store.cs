@@ -204,7 +204,7 @@ public class store : MonoBehaviour
 		player = GameObject.FindWithTag("Player");
 		playerhealth = (healthmanager)player.GetComponent(typeof(healthmanager));
 		weaponstats weaponStats = null;
-		int i = default(int);
+		int i = 0;
 		money = startMoney;
 		sidearms = sortWeapons(GameObject.FindGameObjectsWithTag("Sidearm"));
 		sidearmNames = new string[sidearms.Length + 1];
@@ -519,7 +519,7 @@ public class store : MonoBehaviour
 	{
 		BroadcastMessage("Lock");
 		Time.timeScale = 1.0f;
-		int i = default(int);
+		int i = 0;
 		for (i = 0; i < sidearmWeaponStats.Length; i = i + 1)
 		{
 			if (sidearmWeaponStats[i].purchasedInSession)
@@ -653,7 +653,7 @@ public class store : MonoBehaviour
 			RuntimeServices.SetProperty(c.Key, "clips", c.Value);
 			UnityRuntimeServices.Invoke(c.Key, "SendMessage", new object[] { "updateClips", c.Value }, typeof(MonoBehaviour));
 		}
-		int i = default(int);
+		int i = 0;
 		for (i = 0; i < sidearmWeaponStats.Length; i = i + 1)
 		{
 			sidearmWeaponStats[i].purchasedInSession = false;
@@ -716,7 +716,7 @@ public class store : MonoBehaviour
 
 	public weaponstats getSelectedStats()
 	{
-		weaponstats stats = default(weaponstats);
+		weaponstats stats = null;
 		if (selectedSlot == 0)
 		{
 			stats = sidearmWeaponStats[selectedSidearm];
