@@ -577,38 +577,38 @@ public class store : MonoBehaviour
 	public void setWeapons()
 	{
 		GameObject s = GameObject.FindWithTag("MainCamera");
-		object playerWeapon = s.GetComponent(typeof(playerweapons));
+		playerweapons playerWeapon = (playerweapons)s.GetComponent(typeof(playerweapons));
         if (equippedSidearm == sidearms.Length)
 		{
-			UnityRuntimeServices.Invoke(playerWeapon, "setWeapon", new object[] { nullWeapon, 0 }, typeof(MonoBehaviour));
+			playerWeapon.setWeapon(nullWeapon, 0);
 		}
 		else
 		{
-			UnityRuntimeServices.Invoke(playerWeapon, "setWeapon", new object[] { sidearms[equippedSidearm], 0 }, typeof(MonoBehaviour));
+			playerWeapon.setWeapon(sidearms[equippedSidearm], 0);
 		}
 		if (equippedPrimary == primaries.Length)
 		{
-			UnityRuntimeServices.Invoke(playerWeapon, "setWeapon", new object[] { nullWeapon, 1 }, typeof(MonoBehaviour));
+			playerWeapon.setWeapon(nullWeapon, 1);
 		}
 		else
 		{
-			UnityRuntimeServices.Invoke(playerWeapon, "setWeapon", new object[] { primaries[equippedPrimary], 1 }, typeof(MonoBehaviour));
+			playerWeapon.setWeapon(primaries[equippedPrimary], 1);
 		}
 		if (equippedSecondary == primaries.Length)
 		{
-			UnityRuntimeServices.Invoke(playerWeapon, "setWeapon", new object[] { nullWeapon, 2 }, typeof(MonoBehaviour));
+			playerWeapon.setWeapon(nullWeapon, 2);
 		}
 		else
 		{
-			UnityRuntimeServices.Invoke(playerWeapon, "setWeapon", new object[] { primaries[equippedSecondary], 2 }, typeof(MonoBehaviour));
+			playerWeapon.setWeapon(primaries[equippedSecondary], 2);
 		}
 		if (equippedSpecial == specials.Length)
 		{
-			UnityRuntimeServices.Invoke(playerWeapon, "setWeapon", new object[] { nullWeapon, 3 }, typeof(MonoBehaviour));
+			playerWeapon.setWeapon(nullWeapon, 3);
 		}
 		else
 		{
-			UnityRuntimeServices.Invoke(playerWeapon, "setWeapon", new object[] { specials[equippedSpecial], 3 }, typeof(MonoBehaviour));
+			playerWeapon.setWeapon(specials[equippedSpecial], 3);
 		}
 	}
 
@@ -831,7 +831,7 @@ public class store : MonoBehaviour
 		for (i = 0; i < indexes.Length; i = i + 1)
 		{
 			indexes[i] = i;
-			weights[i] = RuntimeServices.UnboxInt32(RuntimeServices.GetProperty(w[i].GetComponentInChildren(typeof(weaponstats)), "cost"));
+			weights[i] = ((weaponstats)w[i].GetComponentInChildren(typeof(weaponstats))).cost;
 		}
 		Array.Sort(weights, indexes);
 		for (i = 0; i < weights.Length; i = i + 1)

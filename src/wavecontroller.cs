@@ -67,7 +67,7 @@ public class wavecontroller : UnityEngine.MonoBehaviour
         this.SendMessage("changeEndTime");
         for (int i = 0; (i < this.spawners.Length); i = (i + 1))
         {
-            UnityScript.Lang.UnityRuntimeServices.Invoke(this.spawners[i].GetComponent("wavespawn"), "startWave", new object[] {w}, typeof(UnityEngine.MonoBehaviour));
+            ((wavespawn)this.spawners[i].GetComponent("wavespawn")).startWave(w);
         }
         this.waveAdd = true;
         this.waveActive = true;

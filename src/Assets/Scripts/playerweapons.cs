@@ -39,23 +39,23 @@ public class playerweapons : MonoBehaviour
 		{
 			BroadcastMessage("Fire");
 		}
-		if (Input.GetKeyDown("1") && !RuntimeServices.ToBool(RuntimeServices.GetProperty(weapons[0].gameObject.GetComponent("weaponlocking"), "isLocked")))
+		if (Input.GetKeyDown("1") && !((weaponlocking)weapons[0].gameObject.GetComponent("weaponlocking")).isLocked)
 		{
 			this.SelectWeapon(0);
 		}
-		else if (Input.GetKeyDown("2") && !RuntimeServices.ToBool(RuntimeServices.GetProperty(weapons[1].gameObject.GetComponent("weaponlocking"), "isLocked")))
+		else if (Input.GetKeyDown("2") && !((weaponlocking)weapons[1].gameObject.GetComponent("weaponlocking")).isLocked)
 		{
 			this.SelectWeapon(1);
 		}
-		else if (Input.GetKeyDown("3") && !RuntimeServices.ToBool(RuntimeServices.GetProperty(weapons[2].gameObject.GetComponent("weaponlocking"), "isLocked")))
+		else if (Input.GetKeyDown("3") && !((weaponlocking)weapons[2].gameObject.GetComponent("weaponlocking")).isLocked)
 		{
 			this.SelectWeapon(2);
 		}
-		else if (Input.GetKeyDown("4") && !RuntimeServices.ToBool(RuntimeServices.GetProperty(weapons[3].gameObject.GetComponent("weaponlocking"), "isLocked")))
+		else if (Input.GetKeyDown("4") && !((weaponlocking)weapons[3].gameObject.GetComponent("weaponlocking")).isLocked)
 		{
 			this.SelectWeapon(3);
 		}
-		else if (Input.GetKeyDown("5") && !RuntimeServices.ToBool(RuntimeServices.GetProperty(weapons[4].gameObject.GetComponent("weaponlocking"), "isLocked")))
+		else if (Input.GetKeyDown("5") && !((weaponlocking)weapons[4].gameObject.GetComponent("weaponlocking")).isLocked)
 		{
 			this.SelectWeapon(4);
 		}
