@@ -161,10 +161,7 @@ public class launcherscript : MonoBehaviour
 			BroadcastMessage("FireAnim");
 		}
 		FireShot();
-		checked
-		{
-			bulletsLeft--;
-		}
+		bulletsLeft--;
 		SendMessage("updateAmmo", bulletsLeft);
 		nextFireTime = Time.time + fireRate;
 		if (bulletsLeft == 0)
@@ -175,15 +172,12 @@ public class launcherscript : MonoBehaviour
 	
 	public virtual void FireShot()
 	{
-		checked
+		for (int i = 0; i < shotCount; i++)
 		{
-			for (int i = 0; i < shotCount; i++)
+			FireOneShot();
+			if (shotSpread < maxSpread)
 			{
-				FireOneShot();
-				if (shotSpread < maxSpread)
-				{
-					shotSpread += spreadRate;
-				}
+				shotSpread += spreadRate;
 			}
 		}
 	}
@@ -225,10 +219,7 @@ public class launcherscript : MonoBehaviour
 			{
 				if (!infiniteAmmo)
 				{
-					checked
-					{
-						clips--;
-					}
+					clips--;
 				}
 				bulletsLeft = bulletsPerClip;
 			}

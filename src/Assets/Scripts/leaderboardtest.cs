@@ -51,7 +51,7 @@ public class leaderboardtest : MonoBehaviour
 		user = new string[10];
 		score = new string[10];
 		showInput = false;
-		highScorePosition = new Rect(checked(Screen.width / 2 - 250), 0, 500, 330);
+		highScorePosition = new Rect(Screen.width / 2 - 250, 0, 500, 330);
 	}
 	
 	public virtual void setRange(int sr)
@@ -165,15 +165,12 @@ public class leaderboardtest : MonoBehaviour
 		temp = scores.Split(new char[] {'|'}, StringSplitOptions.RemoveEmptyEntries);
 		user = new string[10];
 		score = new string[10];
-		checked
+		for (int i = 0; i < temp.Length && i < 10; i++)
 		{
-			for (int i = 0; i < temp.Length && i < 10; i++)
-			{
-				Debug.Log(temp[i]);
-				tempy = temp[i].Split(new char[] {'&'});
-				user[i] = tempy[1];
-				score[i] = tempy[2];
-			}
+			Debug.Log(temp[i]);
+			tempy = temp[i].Split(new char[] {'&'});
+			user[i] = tempy[1];
+			score[i] = tempy[2];
 		}
 	}
 	

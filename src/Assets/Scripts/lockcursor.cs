@@ -32,12 +32,9 @@ public class lockcursor : MonoBehaviour
 		{
 			Input.ResetInputAxes();
 			list = UnityEngine.Object.FindObjectsOfType(typeof(GameObject));
-			checked
+			for (int i = 0; i < list.Length; i++)
 			{
-				for (int i = 0; i < list.Length; i++)
-				{
-					((GameObject)list[i]).SendMessage("DidPause", pause, SendMessageOptions.DontRequireReceiver);
-				}
+				((GameObject)list[i]).SendMessage("DidPause", pause, SendMessageOptions.DontRequireReceiver);
 			}
 			transform.position = Vector3.zero;
 			if (pause)

@@ -20,8 +20,8 @@ public class playerweapons : MonoBehaviour
 	public virtual void Start()
 	{
 		this.SelectWeapon(0);
-		crosshairPos.x = checked(Screen.width / 2 - 22);
-		crosshairPos.y = checked(Screen.height / 2 - 22);
+		crosshairPos.x = Screen.width / 2 - 22;
+		crosshairPos.y = Screen.height / 2 - 22;
 		crosshair = true;
 	}
 	
@@ -72,18 +72,15 @@ public class playerweapons : MonoBehaviour
 			return;
 		}
 		int i;
-		checked
+		for (i = 0; i < weapons.Length; i++)
 		{
-			for (i = 0; i < weapons.Length; i++)
+			if (i == index)
 			{
-				if (i == index)
-				{
-					weapons[i].gameObject.BroadcastMessage("selectWeapon");
-				}
-				else
-				{
-					weapons[i].gameObject.BroadcastMessage("deselectWeapon");
-				}
+				weapons[i].gameObject.BroadcastMessage("selectWeapon");
+			}
+			else
+			{
+				weapons[i].gameObject.BroadcastMessage("deselectWeapon");
 			}
 		}
 	}
@@ -94,8 +91,8 @@ public class playerweapons : MonoBehaviour
 		{
 			GUI.DrawTexture(crosshairPos, crosshairText);
 		}
-		crosshairPos.x = checked(Screen.width / 2 - 22);
-		crosshairPos.y = checked(Screen.height / 2 - 22);
+		crosshairPos.x = Screen.width / 2 - 22;
+		crosshairPos.y = Screen.height / 2 - 22;
 	}
 	
 	public virtual void aiming()
@@ -126,12 +123,9 @@ public class playerweapons : MonoBehaviour
 	public virtual void deactivateWeapons()
 	{
 		int i;
-		checked
+		for (i = 0; i < weapons.Length; i++)
 		{
-			for (i = 0; i < weapons.Length; i++)
-			{
-				weapons[i].gameObject.BroadcastMessage("deselectWeapon");
-			}
+			weapons[i].gameObject.BroadcastMessage("deselectWeapon");
 		}
 	}
 	
