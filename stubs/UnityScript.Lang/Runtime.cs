@@ -1,7 +1,6 @@
 // UnityScript runtime replacement: the Boo and UnityScript runtime services that the scripts, compiled from
 // UnityScript to C#, call for their dynamic typing. Written from those calls; no registry serves the real one.
 using System;
-using System.Collections;
 using System.Linq;
 using System.Reflection;
 
@@ -62,11 +61,6 @@ namespace UnityScript.Lang
 {
     public static class UnityRuntimeServices
     {
-        public static IEnumerator GetEnumerator(object obj) => ((IEnumerable)obj).GetEnumerator();
-
-        // Writes an element back into a value-type array; the elements here are objects, so there is nothing to do.
-        public static void Update(IEnumerator enumerator, object newValue) { }
-
         // Calls a method by name on an object, or a static one on a Type; parameters left out take their defaults.
         public static object Invoke(object target, string name, object[] args, Type scriptBaseType)
         {

@@ -236,18 +236,11 @@ public class launcherscript : MonoBehaviour
 	public virtual void selectWeapon()
 	{
 		gunActive = true;
-		object renderers;
-		Renderer renderer;
-		IEnumerator enumerator;
-		renderers = GetComponentsInChildren(typeof(Renderer));
-		enumerator = UnityRuntimeServices.GetEnumerator(renderers);
-		while (enumerator.MoveNext())
+		foreach (Renderer renderer in GetComponentsInChildren(typeof(Renderer)))
 		{
-			renderer = (Renderer)enumerator.Current;
 			if (renderer.name != "muzzle_flash")
 			{
 				renderer.enabled = true;
-				UnityRuntimeServices.Update(enumerator, renderer);
 			}
 		}
 	}
@@ -255,16 +248,9 @@ public class launcherscript : MonoBehaviour
 	public virtual void deselectWeapon()
 	{
 		gunActive = false;
-		object renderers;
-		Renderer renderer;
-		IEnumerator enumerator;
-		renderers = GetComponentsInChildren(typeof(Renderer));
-		enumerator = UnityRuntimeServices.GetEnumerator(renderers);
-		while (enumerator.MoveNext())
+		foreach (Renderer renderer in GetComponentsInChildren(typeof(Renderer)))
 		{
-			renderer = (Renderer)enumerator.Current;
 			renderer.enabled = false;
-			UnityRuntimeServices.Update(enumerator, renderer);
 		}
 	}
 	
