@@ -452,7 +452,7 @@ public class store : MonoBehaviour
 							{
 								buyAmmo();
 							}
-							UnityRuntimeServices.Invoke(typeof(GUI), "Label", new object[] { new Rect(75, 65, 70, 25), RuntimeServices.InvokeBinaryOperator("op_Addition", "$" + ammoCost + "  /  ", RuntimeServices.GetProperty(gun, "clips")), labelStyle }, typeof(MonoBehaviour));
+							GUI.Label(new Rect(75, 65, 70, 25), "$" + ammoCost + "  /  " + RuntimeServices.GetProperty(gun, "clips"), labelStyle);
 						}
 					}
 					else

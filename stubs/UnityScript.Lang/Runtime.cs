@@ -36,19 +36,16 @@ namespace Boo.Lang.Runtime
             return op != null ? (bool)op.Invoke(null, new[] { lhs, rhs }) : Equals(lhs, rhs);
         }
 
-        // op_Addition (numbers, or strings joined) and op_LessThan, or the operands' own operator of that name.
+        // op_Addition and op_LessThan on numbers, or the operands' own operator of that name.
         public static object InvokeBinaryOperator(string operatorName, object lhs, object rhs)
         {
             var op = Operator(operatorName, lhs, rhs);
             if (op != null) return op.Invoke(null, new[] { lhs, rhs });
-            if (operatorName == "op_Addition" && (lhs is string || rhs is string)) return string.Concat(lhs, rhs);
             double a = Convert.ToDouble(lhs), b = Convert.ToDouble(rhs);
             if (operatorName == "op_LessThan") return a < b;
             if (operatorName != "op_Addition") throw new ArgumentException("no operator " + operatorName);
             return lhs is int && rhs is int ? (object)((int)lhs + (int)rhs) : a + b;
         }
-
-        public static int UnboxInt32(object value) => Convert.ToInt32(value);
 
         static MethodInfo Operator(string name, object lhs, object rhs) =>
             new[] { lhs?.GetType(), rhs?.GetType() }.Where(t => t != null)
@@ -61,15 +58,13 @@ namespace UnityScript.Lang
 {
     public static class UnityRuntimeServices
     {
-        // Calls a method by name on an object, or a static one on a Type; parameters left out take their defaults.
+        // Calls a method by name on an object; parameters left out take their defaults.
         public static object Invoke(object target, string name, object[] args, Type scriptBaseType)
         {
-            var type = target as Type ?? target.GetType();
-            var flags = target is Type ? BindingFlags.Public | BindingFlags.Static : BindingFlags.Public | BindingFlags.Instance;
-            var method = type.GetMethods(flags).First(m => m.Name == name && Accepts(m, args));
+            var method = target.GetType().GetMethods(BindingFlags.Public | BindingFlags.Instance).First(m => m.Name == name && Accepts(m, args));
             var parameters = method.GetParameters();
             var values = parameters.Select((p, i) => i < args.Length ? Boo.Lang.Runtime.RuntimeServices.Coerce(args[i], p.ParameterType) : p.DefaultValue);
-            return method.Invoke(target is Type ? null : target, values.ToArray());
+            return method.Invoke(target, values.ToArray());
         }
 
         internal static bool Accepts(MethodBase method, object[] args)
