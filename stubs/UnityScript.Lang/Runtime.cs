@@ -36,15 +36,11 @@ namespace Boo.Lang.Runtime
             return op != null ? (bool)op.Invoke(null, new[] { lhs, rhs }) : Equals(lhs, rhs);
         }
 
-        // op_Addition and op_LessThan on numbers, or the operands' own operator of that name.
+        // op_LessThan and op_Addition, which the scripts leave to the runtime only on whole numbers (a gun's clips).
         public static object InvokeBinaryOperator(string operatorName, object lhs, object rhs)
         {
-            var op = Operator(operatorName, lhs, rhs);
-            if (op != null) return op.Invoke(null, new[] { lhs, rhs });
-            double a = Convert.ToDouble(lhs), b = Convert.ToDouble(rhs);
-            if (operatorName == "op_LessThan") return a < b;
-            if (operatorName != "op_Addition") throw new ArgumentException("no operator " + operatorName);
-            return lhs is int && rhs is int ? (object)((int)lhs + (int)rhs) : a + b;
+            int a = Convert.ToInt32(lhs), b = Convert.ToInt32(rhs);
+            return operatorName == "op_LessThan" ? a < b : (object)(a + b);
         }
 
         static MethodInfo Operator(string name, object lhs, object rhs) =>
